@@ -1,0 +1,624 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Runtime.InteropServices;
+using System.Collections.ObjectModel;
+
+namespace driverKKM
+{
+
+    public class ATOL : Driver
+    {
+        FprnM1C.FprnM45 driver = (FprnM1C.FprnM45)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("{E4795281-3564-11D4-8E97-0080C87C930A}")));
+        public override (int, string) GetResult()
+        {
+            int resultCode = driver.ResultCode;
+            string msg = driver.ResultDescription;
+            return (resultCode, msg);
+        }
+        public override void SetPassword(string Password)
+        {
+            driver.Password = Password;
+        }
+
+        public override void Tune()
+        {
+            driver.ShowProperties();
+        }
+        public bool DeviceEnable(string CashierName)
+        {
+            driver.DeviceEnabled = true;
+            if (driver.ResultCode == 0)
+            {
+                driver.AttrNumber = 1021; //Кассир
+                driver.AttrValue = CashierName;
+                driver.WriteAttribute();
+                return true;
+            }
+            else
+            {
+                return false;
+            }
+        }
+        public override bool DeviceEnable()
+        {
+            driver.DeviceEnabled = true;
+            if (driver.ResultCode == 0)
+            {
+                return true;
+            }
+            else
+            {
+                return false;
+            }
+        }
+        public override void DeviceDisable()
+        {
+            driver.DeviceEnabled = false;
+        }
+        public override bool DeviceState()
+        {
+            driver.DeviceEnableTimeout = 1;
+            driver.DeviceEnabled = false;
+            driver.DeviceEnabled = true;
+            if (driver.DeviceEnabled == false)
+            {
+                driver.DeviceEnabled = true;
+                return driver.DeviceEnabled;
+            }
+            else
+            {
+                return driver.DeviceEnabled;
+            }
+        }
+
+        
+        public override bool DeviceInfo(ref AtolInfo Info)
+        {
+            driver.GetStatus();
+            int resultCode = driver.ResultCode;
+            Info.ResultDescription = driver.ResultDescription;
+            if (resultCode == 0) //если ошибки нет, заполняем информацию
+            {
+                Info.Hour = driver.Hour;
+                Info.Minute = driver.Minute;
+                Info.Second = driver.Second;
+                Info.Day = driver.Day;
+                Info.Month = driver.Month;
+                Info.Year = driver.Year;
+                Info.Session = driver.Session;
+                Info.SessionOpened = driver.SessionOpened;
+                Info.CheckNumber = driver.CheckNumber;
+                return true;
+            }
+            return false;
+        }
+
+        public override bool DeviceInfo(ref ShtrihInfo Info, string Password)
+        {
+            return false;              
+        }
+
+        public override void CashInOutCome(string Type, double Summ)
+        {
+            if (Type == "Внесение")
+            {
+                driver.Mode = 1;
+                driver.SetMode();
+
+                driver.Summ = Summ;
+                driver.CashIncome();
+            }
+            else if (Type == "Выплата")
+            {
+                driver.Mode = 1;
+                driver.SetMode();
+
+                driver.Summ = Summ;
+                driver.CashOutcome();
+            }
+        }
+        public override double GetKKMMoney()
+        {
+            driver.RegisterNumber = 10;  //наличные в кассе
+            driver.GetRegister();
+
+            return driver.Summ;
+        }
+        public override void PrintCheckFromNumber(int CheckNumber)
+        {
+            driver.Mode = 6; //Режим тестового прогона, снятия отчетов без перевода в новый день.
+            driver.SetMode();
+            driver.ReportType = 25;
+            driver.EKLZKPKNumber = CheckNumber; //Номер чека который подлежит копированию
+            driver.Report(); //снятие данного отчета
+        }
+        public override void PrintCheckCopy() //Печать копии последнего чека
+        {          
+            driver.PrintLastCheckCopy();            
+        }
+        public override void CutCheck() // Отрезание чека
+        {
+            driver.PartialCut();
+        }
+        public override void OpenDrawer() // Открытие денежного ящика
+        {            
+            driver.OpenDrawer();
+        }
+        public override void AnnulateCheck() //Аннулировать чек
+        {                        
+            driver.CancelCheck();                
+        }        
+        public override bool GetSessionStatus() // Получить сведения о статусе смены
+        {
+            driver.GetStatus();
+            return driver.SessionOpened;
+        }
+
+        public override void OpenSession()
+        {
+            driver.Mode = 1; //вход в режим регистрации
+            driver.SetMode();
+
+            driver.OpenSession();
+        }
+        public override void SessionInfo()
+        {
+            driver.Mode = 2; //вход в режим отчетов без гашения
+            driver.SetMode();
+
+            driver.ReportType = 2;
+            driver.Report();
+        }
+        public override void CloseSession()
+        {
+            driver.Mode = 3; //вход в отчетный режим. гашение. отчёт без гашения -режим 2
+            driver.SetMode();
+
+            driver.ReportType = 1;
+            driver.Report();
+        }
+
+        public override void Log(int DetaileLevel)
+        {
+            driver.WriteLogFile = DetaileLevel;
+        }
+        public override void OFD(ref ShtrihOFDInfo OFDInfo)
+        {
+            return;
+        }
+        public override void OFD(ref AtolOFDInfo OFDInfo)
+        {
+            if (DeviceState())
+            {
+                driver.RegisterNumber = 43;
+                driver.OFDLastError = 1;
+                int err = driver.GetRegister();
+                string resultDescription = driver.ResultDescription;
+                if (err == 0)
+                {
+                    OFDInfo.OFD_NET_LastError = driver.OFDLastError; //Код ошибки работы с сетью
+                    OFDInfo.OFD_NET_DocNumber = driver.DocNumber; //Номер документа с ошибкой работы с сетью
+                    OFDInfo.OFD_NET_ErrorDescription = driver.ECRErrorDescription; //Описание ошибки работы с сетью
+                }
+
+                driver.RegisterNumber = 43;
+                driver.OFDLastError = 2;
+                if (driver.GetRegister() == 0)
+                {
+                    OFDInfo.OFDLastError = driver.OFDLastError; //Код ошибки обмена с ОФД
+                    OFDInfo.OFDDocNumber = driver.DocNumber; //Номер документа с ошибкой подтверждения оператора
+                    OFDInfo.OFDErrorDescription = driver.ECRErrorDescription; //Описание ошибки обмена с ОФД
+                }
+
+                driver.RegisterNumber = 43;
+                driver.OFDLastError = 3;
+                if (driver.GetRegister() == 0)
+                {
+                    OFDInfo.OFD_FN_LastError = driver.OFDLastError; //Код ошибки фискального накопителя
+                    OFDInfo.OFD_FN_DocNumber = driver.DocNumber; //Номер документа с ошибкой фискального накопителя
+                    OFDInfo.OFD_FN_ErrorDescription = driver.ECRErrorDescription; //Описание ошибки фискального накопителя
+                }                
+
+                driver.RegisterNumber = 44; //Количество непереданных в ОФД фискальных документов
+                if(driver.GetRegister() == 0)
+                {
+                    OFDInfo.CountNotSendedDocument = driver.Count;
+                }
+
+                if (OFDInfo.CountNotSendedDocument > 0)
+                {
+                    driver.RegisterNumber = 45; //Дата и время первого из неотправленных в ОФД фискальных документов
+                    if (driver.GetRegister() == 0)
+                    {
+                        OFDInfo.DateFirstNotSendedDocument = DateTime.Parse("01.01.1900");
+                        OFDInfo.DateFirstNotSendedDocument = OFDInfo.DateFirstNotSendedDocument.AddYears((driver.Year - 1900));
+                        OFDInfo.DateFirstNotSendedDocument = OFDInfo.DateFirstNotSendedDocument.AddMonths((driver.Month - 1));
+                        OFDInfo.DateFirstNotSendedDocument = OFDInfo.DateFirstNotSendedDocument.AddDays((driver.Day - 1));
+                        OFDInfo.DateFirstNotSendedDocument = OFDInfo.DateFirstNotSendedDocument.AddHours(driver.Hour);
+                        OFDInfo.DateFirstNotSendedDocument = OFDInfo.DateFirstNotSendedDocument.AddMinutes(driver.Minute);
+                    }
+                }                
+            }
+        }        
+        public override string GetNumberFN()
+        {
+            driver.ValuePurpose = 0;
+            driver.ReadFNParam();
+            string fnnum = driver.InboundStream;
+            return fnnum; 
+        }
+        public override int GetNumberFD()
+        {
+            driver.RegisterNumber = 51;
+            driver.GetRegister();
+            int NumberFD = driver.DocNumber;
+            return NumberFD;
+        }
+        public override string GetFPD()
+        {
+            driver.RegisterNumber = 51;
+            driver.GetRegister();
+            string FPD = driver.FiscalSign;
+            return FPD;
+        }
+        public override void RewritePaymentTable()
+        {
+        }
+        public override void Error()
+        {
+            base.Error();
+        }
+        public override void CriticalError()
+        {
+            base.CriticalError();
+        }
+        public override bool PrintCheck(string CheckType, ObservableCollection<Item> Items, ObservableCollection<AtolPayment> Payments, string Email, string Phone)
+        {           
+            GetTaxes(Items);
+            AnnulateCheck();
+            decimal SumCheck = 0;
+            decimal AllSumm = 0;
+            decimal SumTypeClose = 0;
+            foreach (Item onItem in Items)
+            {
+                SumCheck = SumCheck + (decimal)onItem.Price * (decimal)onItem.Quantity;
+            }
+
+            foreach (AtolPayment onPayment in Payments)
+            {
+                AllSumm= AllSumm + (decimal)onPayment.Summ;
+            }
+            foreach (AtolPayment onPayment in Payments.Where(s => s.TypeClose == 1))
+            {
+                SumTypeClose = SumTypeClose + (decimal)onPayment.Summ;
+            }
+
+            if (Items.Count <= 100)
+            {
+                if (AllSumm >= SumCheck)
+                {
+                    if (SumTypeClose <= SumCheck)
+                    {
+                        driver.Password = "30";
+                        driver.Mode = 1;
+                        if (driver.SetMode() != 0)
+                        {
+                            System.Windows.MessageBox.Show("Код ошибки: " + driver.ResultCode + " \"" + driver.ResultDescription + "\"", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                        }
+
+                        driver.NewDocument();
+                        switch (CheckType)
+                        {
+                            case "Приход":
+                                driver.CheckType = 1;
+                                break;
+                            case "Возврат прихода":
+                                driver.CheckType = 2;
+                                break;
+                            case "Расход":
+                                driver.CheckType = 4;
+                                break;
+                            case "Возврат расхода":
+                                driver.CheckType = 5;
+                                break;
+                        }
+                        driver.CheckMode = 1;
+
+                        driver.OpenCheck();
+
+                        foreach (Item onItem in Items)
+                        {
+                            driver.Name = onItem.Name;
+                            driver.Price = onItem.Price;
+                            driver.Quantity = onItem.Quantity;
+                            driver.Department = 0;
+                            driver.TaxTypeNumber = Convert.ToInt32(onItem.TaxNumber);
+                            driver.Registration();
+                        }
+                        if (Email != "")
+                        {
+                            driver.AttrNumber = 1008;
+                            driver.AttrValue = Email;
+                            driver.WriteAttribute();
+                        }
+                        else
+                            if (Phone != "")
+                        {
+                            driver.AttrNumber = 1008;
+                            driver.AttrValue = Phone;
+                            driver.WriteAttribute();
+                        }
+                        foreach (AtolPayment onPayment in Payments)
+                        {
+                            driver.TypeClose = onPayment.TypeClose;
+                            driver.Summ = onPayment.Summ;
+                            driver.Payment();
+                        }
+                        driver.CloseCheck();
+                        return true;
+                    }
+                    else
+                    {
+                        System.Windows.MessageBox.Show("Сумма оплаты картой не должна превышать общую сумму чека!\nПечать чека невозможна.", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                        return false;
+                    }
+                }
+                else
+                {
+                    System.Windows.MessageBox.Show("Чек оплачен не полностью!\nПечать чека невозможна.", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                    return false;
+                }                                                         
+            }
+            else
+            {
+                System.Windows.MessageBox.Show("Превышено допустимое число позиций в чеке", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                return false;
+            }               
+        }
+        void GetTaxes(ObservableCollection<Item> Items)
+        {
+            List<string> Taxes = new List<string>()
+            {
+                "НДС 0%",
+                "НДС 10%",
+                "НДС 18%",
+                "без НДС",
+                "НДС 10/110",
+                "НДС 18/118"
+            };
+
+            foreach (Item onItem in Items)
+            {
+                switch (onItem.TaxNumber)
+                {
+                    case "vat0":
+                        onItem.TaxNumber = (Taxes.IndexOf("НДС 0%") + 1).ToString();
+                        break;
+                    case "vat10":
+                        onItem.TaxNumber = (Taxes.IndexOf("НДС 10%") + 1).ToString();
+                        break;
+                    case "vat18":
+                        onItem.TaxNumber = (Taxes.IndexOf("НДС 18%") + 1).ToString();
+                        break;
+                    case "none":
+                        onItem.TaxNumber = (Taxes.IndexOf("без НДС") + 1).ToString();
+                        break;
+                    case "vat110":
+                        onItem.TaxNumber = (Taxes.IndexOf("НДС 10/110") + 1).ToString();
+                        break;
+                    case "vat118":
+                        onItem.TaxNumber = (Taxes.IndexOf("НДС 18/118") + 1).ToString();
+                        break;
+                }
+                if (Convert.ToInt32(onItem.TaxNumber) == 0)
+                {
+                    onItem.TaxNumber = "6";
+                }
+            }
+        }
+        void GetTaxeCorrection(CorrectionItem CorrectionItem)
+        {
+            List<string> Taxes = new List<string>();
+            driver.Mode = 4;
+            driver.SetMode();
+
+            for (int captionPurpose = 202; captionPurpose <= 206; captionPurpose++)
+            {
+                driver.CaptionPurpose = captionPurpose;
+                driver.GetCaption();
+                Taxes.Add(driver.Caption);
+            }
+            switch (CorrectionItem.TaxNumber)
+            {
+                case "vat0":
+                    CorrectionItem.TaxNumber = (Taxes.IndexOf("НДС 0%") + 1).ToString();
+                    break;
+                case "vat10":
+                    CorrectionItem.TaxNumber = (Taxes.IndexOf("НДС 10%") + 1).ToString();
+                    break;
+                case "vat18":
+                    CorrectionItem.TaxNumber = (Taxes.IndexOf("НДС 18%") + 1).ToString();
+                    break;
+                case "none":
+                    CorrectionItem.TaxNumber = (Taxes.IndexOf("без НДС") + 1).ToString();
+                    break;
+                case "vat110":
+                    CorrectionItem.TaxNumber = (Taxes.IndexOf("НДС 10/110") + 1).ToString();
+                    break;
+                case "vat118":
+                    CorrectionItem.TaxNumber = (Taxes.IndexOf("НДС 18/118") + 1).ToString();
+                    break;
+            }
+            if (Convert.ToInt32(CorrectionItem.TaxNumber) == 0)
+            {
+                CorrectionItem.TaxNumber = "6";
+            }
+        }
+        public override bool PrintElectronCheck(string CheckType, ObservableCollection<Item> Items, ObservableCollection<AtolPayment> Payments, string Email, string Phone)
+        {
+            GetTaxes(Items);
+            double SumCheck = 0;
+            double AllSumm = 0;
+            double SumTypeClose = 0;
+            foreach (Item onItem in Items)
+            {
+                SumCheck = SumCheck + onItem.Price * onItem.Quantity;
+            }
+
+            foreach (AtolPayment onPayment in Payments)
+            {
+                AllSumm = AllSumm + onPayment.Summ;
+            }
+            foreach (AtolPayment onPayment in Payments.Where(s => s.TypeClose == 1))
+            {
+                SumTypeClose = SumTypeClose + onPayment.Summ;
+            }
+
+            if (Items.Count <= 100)
+            {
+                if (AllSumm >= SumCheck)
+                {
+                    if (SumTypeClose <= SumCheck)
+                    {
+                        driver.Password = "30";
+                        driver.Mode = 1;
+                        if (driver.SetMode() != 0)
+                        {
+                            System.Windows.MessageBox.Show("Код ошибки: " + driver.ResultCode + " \"" + driver.ResultDescription + "\"", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                        }
+
+                        driver.NewDocument();
+                        switch (CheckType)
+                        {
+                            case "Приход":
+                                driver.CheckType = 1;
+                                break;
+                            case "Возврат прихода":
+                                driver.CheckType = 2;
+                                break;
+                            case "Расход":
+                                driver.CheckType = 4;
+                                break;
+                            case "Возврат расхода":
+                                driver.CheckType = 5;
+                                break;
+                        }
+                        driver.CheckMode = 0;
+                        if (Email != "")
+                        {
+                            driver.AttrNumber = 1008;
+                            driver.AttrValue = Email;
+                            driver.WriteAttribute();
+                        }
+                        else
+                            if (Phone != "")
+                        {
+                            driver.AttrNumber = 1008;
+                            driver.AttrValue = Phone;
+                            driver.WriteAttribute();
+                        }
+
+                        driver.OpenCheck();
+
+                        foreach (Item onItem in Items)
+                        {
+                            driver.Name = onItem.Name;
+                            driver.Price = onItem.Price;
+                            driver.Quantity = onItem.Quantity;
+                            driver.Department = 0;
+                            driver.TaxTypeNumber = Convert.ToInt32(onItem.TaxNumber);
+                            driver.Registration();
+                        }
+
+                        foreach (AtolPayment onPayment in Payments)
+                        {
+                            driver.TypeClose = onPayment.TypeClose;
+                            driver.Summ = onPayment.Summ;
+                            driver.Payment();
+                        }
+                        driver.CloseCheck();
+                        return true;
+                    }
+                    else
+                    {
+                        System.Windows.MessageBox.Show("Сумма оплаты картой не должна превышать общую сумму чека!\nПечать чека невозможна.", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                        return false;
+                    }
+                }
+                else
+                {
+                    System.Windows.MessageBox.Show("Чек оплачен не полностью!\nПечать чека невозможна.", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                    return false;
+                }
+            }
+            else
+            {
+                System.Windows.MessageBox.Show("Превышено допустимое число позиций в чеке", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                return false;
+            }
+        }
+        public override bool PrintCheckCorrection(CorrectionItem CorrectionItem)
+        {
+            GetTaxeCorrection(CorrectionItem);
+
+            driver.Mode = 1;
+            driver.SetMode();
+
+            driver.NewDocument();
+            if (CorrectionItem.CheckType == "Коррекция прихода")
+            {
+                driver.CheckType = 7;
+            }
+            else
+            if (CorrectionItem.CheckType == "Коррекция расхода")
+            {
+                driver.CheckType = 9;
+            }
+            driver.CheckMode = 1; //Фискальный
+
+            driver.OpenCheck();
+
+            driver.AttrNumber = 1173; //Тег Тип коррекции
+            switch (CorrectionItem.CorrectionType)
+            {
+                case 0:
+                    driver.AttrValue = "0"; //Тип коррекции “Самостоятельно” (1B-0)
+                    break;
+                case 1:
+                    driver.AttrValue = "1"; //Предписание (1B - 1)
+                    break;
+            }
+            driver.WriteAttribute();
+
+            driver.Price = Convert.ToDouble(CorrectionItem.Sum);
+            driver.Department = 0;
+            driver.TaxTypeNumber = Convert.ToInt32(CorrectionItem.TaxNumber);
+
+            driver.Registration();
+
+            if (CorrectionItem.PayType == 0)
+            {
+                driver.TypeClose = 0; //Нал
+            }
+            else
+            {
+                driver.TypeClose = 1; //Безнал
+            }  
+            driver.Summ = Convert.ToDouble(CorrectionItem.Sum);
+            driver.CloseCheck();
+
+            return true;
+        }
+
+        public override void PrintReportOnCurrentStateOfSettlement()
+        {
+            driver.Mode = 2; //вход в режим отчетов без гашения
+            driver.SetMode();
+
+            driver.ReportType = 42; //тип отчета - отчет о текущем состоянии расчетов
+            driver.Report();
+        }
+    }
+}

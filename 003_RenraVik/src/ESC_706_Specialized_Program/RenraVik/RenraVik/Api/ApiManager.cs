@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Windows;
+using RestSharp;
+using Newtonsoft.Json;
+using RenraVik.Api.Response;
+using RenraVik.Data;
+using RenraVik.Data.Sell;
+
+namespace RenraVik.Api
+{
+    class ApiManager
+    {
+        private const string API_BASE_URL = "https://sysapi.example";
+
+        public static bool Authenticate(string username, string password)
+        {
+
+            var client = new RestClient(API_BASE_URL);
+            var authRequest = new RestRequest("auth/login", Method.POST);
+            authRequest.AddParameter("LoginForm[email]", username);
+            authRequest.AddParameter("LoginForm[pass]", password);
+            authRequest.AddParameter("LoginForm[client]", "kkt");
+
+            try
+            {
+                var rawResponse = client.Execute(authRequest);
+                var rawJson = rawResponse.Content;
+                if(rawJson == "0")
+                {
+                    return false;
+                }
+                AuthResponse authResponse = JsonConvert.DeserializeObject<AuthResponse>(rawJson);
+                var ok = authResponse.loadSingletone();
+                return ok;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        public static async Task<string> LoadRepairs(string token)
+        {
+
+            return await Task.Run(() =>
+            {
+                try
+                {
+                    var client = new RestClient(API_BASE_URL);
+                    var authRequest = new RestRequest("repair/list", Method.GET);
+                    authRequest.AddParameter("token", token);
+                    authRequest.AddParameter("sort", "-id");
+                    authRequest.AddParameter("per-page", "50");
+                    var response = client.Execute(authRequest);
+                    var headers = response.Headers[3];
+                    if (Convert.ToInt32(headers.Value) > 1)
+                    {
+                        var rawJson = response.Content;
+                        var listResponse = JsonConvert.DeserializeObject<List<RepairResponse>>(rawJson);
+                        var listRepair = listResponse.ConvertAll(x => x.toRepair());
+                        SingletonData singletonalData = SingletonData.Instance;
+                        singletonalData.repairs = listRepair;
+                        return "true";
+                    }
+                    else
+                    {
+                        var rawJson = response.Content;
+                        var listResponse = JsonConvert.DeserializeObject<List<RepairResponse>>(rawJson);
+                        var listRepair = listResponse.ConvertAll(x => x.toRepair());
+                        SingletonData singletonalData = SingletonData.Instance;
+                        singletonalData.repairs = listRepair;
+                        return "single_page";
+                    }
+                }
+                catch (Exception)
+                {
+                    return "false";
+                }
+            });
+        }
+
+        public static async Task<string> LoadRepairsMore(string token, int Page)
+        {
+            return await Task.Run(() =>
+            {
+                try
+                {
+                    var client = new RestClient(API_BASE_URL);
+                    var authRequest = new RestRequest("repair/list", Method.GET);
+                    authRequest.AddParameter("token", token);
+                    authRequest.AddParameter("sort", "-id");
+                    authRequest.AddParameter("per-page", "50");
+                    authRequest.AddParameter("page", Page);
+                    var response = client.Execute(authRequest);
+                    var headers = response.Headers[3];
+                    if (Page == Convert.ToInt32(headers.Value))
+                    {
+                        var rawJson = response.Content;
+                        var listResponse = JsonConvert.DeserializeObject<List<RepairResponse>>(rawJson);
+                        var listRepair = listResponse.ConvertAll(x => x.toRepair());
+                        SingletonData singletonalData = SingletonData.Instance;
+                        singletonalData.repairs = listRepair;
+                        return "last_page";
+                    }
+                    else
+                    {
+                        var rawJson = response.Content;
+                        var listResponse = JsonConvert.DeserializeObject<List<RepairResponse>>(rawJson);
+                        var listRepair = listResponse.ConvertAll(x => x.toRepair());
+                        SingletonData singletonalData = SingletonData.Instance;
+                        singletonalData.repairs = listRepair;
+                        return "true";
+                    }
+                }
+                catch (Exception)
+                {
+                    return "false";
+                }
+            });
+        }
+
+        public static async Task<string> LoadSales(string token)
+        {
+            return await Task.Run(() =>
+            {
+                try
+                {
+                    var client = new RestClient(API_BASE_URL);
+                    var authRequest = new RestRequest("shop/list", Method.GET);
+                    authRequest.AddParameter("token", token);
+                    authRequest.AddParameter("sort", "-id");
+                    authRequest.AddParameter("per-page", "50");
+                    var response = client.Execute(authRequest);
+                    var headers = response.Headers[3];
+                    if (Convert.ToInt32(headers.Value) > 1)
+                    {
+                        var rawJson = response.Content;
+                        var listResponse = JsonConvert.DeserializeObject<List<SellListResponse>>(rawJson);
+                        var listSell = listResponse.ConvertAll(x => x.toSell());
+                        SingletonData singletonalData = SingletonData.Instance;
+                        singletonalData.sells = listSell;
+                        return "true";
+                    }
+                    else
+                    {
+                        var rawJson = response.Content;
+                        var listResponse = JsonConvert.DeserializeObject<List<SellListResponse>>(rawJson);
+                        var listSell = listResponse.ConvertAll(x => x.toSell());
+                        SingletonData singletonalData = SingletonData.Instance;
+                        singletonalData.sells = listSell;
+                        return "single_page";
+                    }
+                }
+                catch (Exception)
+                {
+                    return "false";
+                }
+            });
+
+
+        }
+        public static async Task<string> LoadMoreSales(string token, int Page)
+        {
+            return await Task.Run(() =>
+            {
+                try
+                {
+                    var client = new RestClient(API_BASE_URL);
+                    var authRequest = new RestRequest("shop/list", Method.GET);
+                    authRequest.AddParameter("token", token);
+                    authRequest.AddParameter("sort", "-id");
+                    authRequest.AddParameter("per-page", "50");
+                    authRequest.AddParameter("page", Page);
+                    var response = client.Execute(authRequest);
+                    var headers = response.Headers[3];
+                    if (Page == Convert.ToInt32(headers.Value))
+                    {
+                        var rawJson = response.Content;
+                        var listResponse = JsonConvert.DeserializeObject<List<SellListResponse>>(rawJson);
+                        var listSell = listResponse.ConvertAll(x => x.toSell());
+                        SingletonData singletonalData = SingletonData.Instance;
+                        singletonalData.sells = listSell;
+                        return "last_page";
+                    }
+                    else
+                    {
+                        var rawJson = response.Content;
+                        var listResponse = JsonConvert.DeserializeObject<List<SellListResponse>>(rawJson);
+                        var listSell = listResponse.ConvertAll(x => x.toSell());
+                        SingletonData singletonalData = SingletonData.Instance;
+                        singletonalData.sells = listSell;
+                        return "true";
+                    }
+                }
+                catch (Exception)
+                {
+                    return "false";
+                }
+            });
+
+
+        }
+    }
+}

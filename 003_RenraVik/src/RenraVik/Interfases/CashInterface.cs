@@ -1,0 +1,9 @@
+namespace RenraVik.Interfases
+{
+    public interface CashInterface
+    {
+        string CashDescription { get; }
+        decimal CashSum { get; }
+        bool CashByMoney { get;  }
+    }
+}
