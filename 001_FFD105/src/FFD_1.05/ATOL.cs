@@ -71,7 +71,7 @@ namespace driverKKM.FFD_105
         }
 
 
-        public override bool DeviceInfo(ref driverKKM.AtolInfo Info)
+        public override bool DeviceInfo(ref AtolInfo Info)
         {
             driver.GetStatus();
             int resultCode = driver.ResultCode;

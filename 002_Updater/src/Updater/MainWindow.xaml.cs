@@ -144,7 +144,7 @@ namespace Updater
                         using (var stream = File.OpenRead(file.FullName))
                         {
                             byte[] hash = md5Hash.ComputeHash(stream);
-                            fileHash = BitConverter.ToString(hash).Replace("-", "\u200C\u200B").ToLower();
+                            fileHash = BitConverter.ToString(hash).Replace("-", "").ToLower();
                         }
                     }
                 }

@@ -87,6 +87,7 @@ namespace driverKKM
                 Info.Day = driver.Day;
                 Info.Month = driver.Month;
                 Info.Year = driver.Year;
+                Info.SerialNumber = driver.SerialNumber;
                 Info.Session = driver.Session;
                 Info.SessionOpened = driver.SessionOpened;
                 Info.CheckNumber = driver.CheckNumber;

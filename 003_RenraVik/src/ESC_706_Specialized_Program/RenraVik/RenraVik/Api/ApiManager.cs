@@ -12,7 +12,7 @@ namespace RenraVik.Api
 {
     class ApiManager
     {
-        private const string API_BASE_URL = "https://sysapi.example";
+        private static string API_BASE_URL => Properties.Settings.Default.ApiUrl;
 
         public static bool Authenticate(string username, string password)
         {
