@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Windows;
 using RenraVik.Data.Updater;
@@ -13,10 +12,10 @@ namespace RenraVik
         public UpdateWindow()
         {
             InitializeComponent();
-            int CurrentVersion = Convert.ToInt32(Properties.Settings.Default.version.Replace(".", ""));
+            int CurrentVersion = GlobalVariables.VersionNumber(Properties.Settings.Default.version);
             Versions.ItemsSource = GlobalVariables.getInstance().UpdateInfoCollection
-                .Where(u => Convert.ToInt32(u.Version.Replace(".", "")) > CurrentVersion)
-                .OrderByDescending(u => Convert.ToInt32(u.Version.Replace(".", "")))
+                .Where(u => GlobalVariables.VersionNumber(u.Version) > CurrentVersion)
+                .OrderByDescending(u => GlobalVariables.VersionNumber(u.Version))
                 .ToList();
         }
 

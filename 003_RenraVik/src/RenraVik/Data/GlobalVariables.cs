@@ -46,11 +46,17 @@ namespace RenraVik.Data.Updater
                 ui.Date = new DateTime(Convert.ToInt32(DatePart[2]), Convert.ToInt32(DatePart[1]), Convert.ToInt32(DatePart[0]));
                 ui.Changes = el.Elements().Select(c => c.Value).ToList();
                 UpdateInfoCollection.Add(ui);
-                if (Convert.ToInt32(ui.Version.Replace(".", "")) > Convert.ToInt32(MaxVersion.Replace(".", ""))) MaxVersion = ui.Version;
+                if (VersionNumber(ui.Version) > VersionNumber(MaxVersion)) MaxVersion = ui.Version;
             }
             Properties.Settings.Default.MaxAvailableVersion = MaxVersion;
             Properties.Settings.Default.Save();
             return true;
+        }
+
+        // Версия как число из её цифр, как их сравнивают OperationListWindow и Updater: "1.1.0" -> 110
+        public static int VersionNumber(string Version)
+        {
+            return Convert.ToInt32(Version.Replace(".", ""));
         }
     }
 }
