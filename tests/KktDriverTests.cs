@@ -1,5 +1,8 @@
+using System.Collections.ObjectModel;
+using System.Windows;
 using driverKKM;
 using driverKKM.FFD_105;
+using AtolPayment = driverKKM.FFD_105.AtolPayment;
 using Xunit;
 
 namespace Tests
@@ -123,6 +126,55 @@ namespace Tests
             Assert.Equal(2, shtrihOfd.CountNotSendedDocument);
             Assert.Equal(1, shtrihOfd.OFDDocNumber);
             Assert.InRange(DateTime.Now - shtrihOfd.DateFirstNotSendedDocument, TimeSpan.Zero, TimeSpan.FromMinutes(2));
+        }
+
+        [Fact]
+        public void ShtrihCheckTakesCashAndCardTogetherAndRefusesUnderpayment()
+        {
+            var shtrih = new SHTRIH();
+            shtrih.DeviceEnable();
+            shtrih.SetPassword("30");
+            shtrih.OpenSession();
+            var items = new ObservableCollection<driverKKM.Item> { new driverKKM.Item { Name = "Ремонт телефона", Price = 2850, Quantity = 1, TaxNumber = "none" } };
+            var cashAndCard = new ObservableCollection<driverKKM.ShtrihPayment> { new driverKKM.ShtrihPayment { Summ1 = 1850 }, new driverKKM.ShtrihPayment { Summ2 = 1000 } };
+            string check = Printed(() => Assert.True(shtrih.PrintCheck("Приход", items, cashAndCard, "", "")));
+            Assert.Equal(0, shtrih.GetResult().Item1);
+            Assert.Equal(2, shtrih.GetNumberFD());
+            Assert.Contains("НАЛИЧНЫМИ: 1850.00", check);
+            Assert.Contains("КАРТОЙ: 1000.00", check);
+            Assert.Equal(1850, shtrih.GetKKMMoney());
+
+            var underpaid = new ObservableCollection<driverKKM.ShtrihPayment> { new driverKKM.ShtrihPayment { Summ1 = 1850 } };
+            Assert.Empty(Printed(() => Assert.False(shtrih.PrintCheck("Приход", items, underpaid, "", ""))));
+            Assert.StartsWith("Чек оплачен не полностью!", MessageBox.LastText);
+        }
+
+        [Fact]
+        public void AtolChecksTakeTaxRowAndBuyerContactAndRefuseCardAboveTotal()
+        {
+            var atol = new ATOL_105();
+            atol.DeviceEnable();
+            atol.OpenSession();
+            var cover = new driverKKM.FFD_105.Item { Name = "Чехол", Price = 500, Quantity = 2, TaxNumber = "vat10" };
+            var cash = new ObservableCollection<AtolPayment> { new AtolPayment { TypeClose = 0, Summ = 1000 } };
+            string check = Printed(() => Assert.True(atol.PrintCheck("Приход", new ObservableCollection<driverKKM.FFD_105.Item> { cover }, cash, "", "+79001234567")));
+            Assert.Equal("2", cover.TaxNumber);   // «НДС 10%»
+            Assert.Contains("налог 2", check);
+            Assert.Contains("Реквизит 1008: +79001234567", check);
+            Assert.Equal(2, atol.GetNumberFD());
+            Assert.Equal(1000, atol.GetKKMMoney());
+
+            var diagnostics = new ObservableCollection<driverKKM.FFD_105.Item> { new driverKKM.FFD_105.Item { Name = "Диагностика", Price = 300, Quantity = 1, TaxNumber = "none" } };
+            var card = new ObservableCollection<AtolPayment> { new AtolPayment { TypeClose = 1, Summ = 300 } };
+            string electronic = Printed(() => Assert.True(atol.PrintElectronCheck("Приход", diagnostics, card, "client@mail.example", "")));
+            Assert.Contains("ПРИХОД (электронный)", electronic);
+            Assert.Contains("Реквизит 1008: client@mail.example", electronic);
+            Assert.Contains("налог 4", electronic);   // «без НДС»
+            Assert.Equal(1000, atol.GetKKMMoney());
+
+            var cardAboveTotal = new ObservableCollection<AtolPayment> { new AtolPayment { TypeClose = 1, Summ = 500 } };
+            Assert.Empty(Printed(() => Assert.False(atol.PrintCheck("Приход", diagnostics, cardAboveTotal, "", ""))));
+            Assert.StartsWith("Сумма оплаты картой не должна превышать", MessageBox.LastText);
         }
 
         [Fact]

@@ -341,10 +341,11 @@ namespace driverKKM
                             driver.FNSendCustomerEmail();
                         }
                         driver.StringForPrinting = "===================================";
+                        driver.Summ1 = driver.Summ2 = 0;
                         foreach (ShtrihPayment Payment in Payments)
                         {
-                            driver.Summ1 = Convert.ToDecimal(Payment.Summ1);
-                            driver.Summ2 = Convert.ToDecimal(Payment.Summ2);
+                            driver.Summ1 += Convert.ToDecimal(Payment.Summ1);
+                            driver.Summ2 += Convert.ToDecimal(Payment.Summ2);
                             
                         }
                         driver.FNCloseCheckEx();
