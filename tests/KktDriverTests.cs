@@ -134,9 +134,11 @@ namespace Tests
             var shtrih = new SHTRIH();
             shtrih.DeviceEnable();
             shtrih.SetPassword("30");
-            shtrih.OpenSession();
             var items = new ObservableCollection<driverKKM.Item> { new driverKKM.Item { Name = "Ремонт телефона", Price = 2850, Quantity = 1, TaxNumber = "none" } };
             var cashAndCard = new ObservableCollection<driverKKM.ShtrihPayment> { new driverKKM.ShtrihPayment { Summ1 = 1850 }, new driverKKM.ShtrihPayment { Summ2 = 1000 } };
+            Assert.False(shtrih.PrintCheck("Приход", items, cashAndCard, "", ""));   // смена не открыта: ККТ не закрыла чек
+            Assert.StartsWith("Код ошибки", MessageBox.LastText);
+            shtrih.OpenSession();
             string check = Printed(() => Assert.True(shtrih.PrintCheck("Приход", items, cashAndCard, "", "")));
             Assert.Equal(0, shtrih.GetResult().Item1);
             Assert.Equal(2, shtrih.GetNumberFD());
@@ -147,6 +149,9 @@ namespace Tests
             var underpaid = new ObservableCollection<driverKKM.ShtrihPayment> { new driverKKM.ShtrihPayment { Summ1 = 1850 } };
             Assert.Empty(Printed(() => Assert.False(shtrih.PrintCheck("Приход", items, underpaid, "", ""))));
             Assert.StartsWith("Чек оплачен не полностью!", MessageBox.LastText);
+
+            var cables = new ObservableCollection<driverKKM.Item> { new driverKKM.Item { Name = "Кабель", Price = 99.9, Quantity = 3, TaxNumber = "none" } };
+            Assert.True(shtrih.PrintCheck("Приход", cables, new ObservableCollection<driverKKM.ShtrihPayment> { new driverKKM.ShtrihPayment { Summ1 = 299.7 } }, "", ""));
         }
 
         [Fact]
@@ -154,9 +159,11 @@ namespace Tests
         {
             var atol = new ATOL_105();
             atol.DeviceEnable();
-            atol.OpenSession();
             var cover = new driverKKM.FFD_105.Item { Name = "Чехол", Price = 500, Quantity = 2, TaxNumber = "vat10" };
             var cash = new ObservableCollection<AtolPayment> { new AtolPayment { TypeClose = 0, Summ = 1000 } };
+            Assert.False(atol.PrintCheck("Приход", new ObservableCollection<driverKKM.FFD_105.Item> { cover }, cash, "", ""));   // смена не открыта: ККТ не закрыла чек
+            Assert.StartsWith("Код ошибки", MessageBox.LastText);
+            atol.OpenSession();
             string check = Printed(() => Assert.True(atol.PrintCheck("Приход", new ObservableCollection<driverKKM.FFD_105.Item> { cover }, cash, "", "+79001234567")));
             Assert.Equal("2", cover.TaxNumber);   // «НДС 10%»
             Assert.Contains("налог 2", check);
@@ -183,13 +190,15 @@ namespace Tests
             var atol = new ATOL_105();
             atol.DeviceEnable();
             atol.OpenSession();
+            var cables = new driverKKM.FFD_105.Item { Name = "Кабель", Price = 99.9, Quantity = 3, TaxNumber = "none" };
+            Assert.True(atol.PrintCheck("Приход", new ObservableCollection<driverKKM.FFD_105.Item> { cables }, new ObservableCollection<AtolPayment> { new AtolPayment { TypeClose = 0, Summ = 299.7 } }, "", ""));
             var income = new driverKKM.FFD_105.CorrectionItem { CheckType = "Коррекция прихода", TaxNumber = "vat10", Sum = 500, PayType = 0 };
             string check = Printed(() => Assert.True(atol.PrintCheckCorrection(income)));
             Assert.Equal("2", income.TaxNumber);   // «НДС 10%» - второе название налога в ККТ
             Assert.Contains("КОРРЕКЦИЯ ПРИХОДА", check);
             Assert.Contains("налог 2", check);
-            Assert.Equal(500, atol.GetKKMMoney());
-            Assert.Equal(2, atol.GetNumberFD());
+            Assert.Equal(799.7, atol.GetKKMMoney());   // коррекция - одна позиция, без количества прошлого чека
+            Assert.Equal(3, atol.GetNumberFD());
             Assert.Matches("^[0-9]{10}$", atol.GetFPD());
             Assert.Contains("ФП " + atol.GetFPD(), check);
             Assert.Matches("^[0-9]{16}$", atol.GetNumberFN());
@@ -197,10 +206,10 @@ namespace Tests
             var outcome = new driverKKM.FFD_105.CorrectionItem { CheckType = "Коррекция расхода", TaxNumber = "vat118", Sum = 100, PayType = 1 };
             Assert.Contains("КОРРЕКЦИЯ РАСХОДА", Printed(() => atol.PrintCheckCorrection(outcome)));
             Assert.Equal("6", outcome.TaxNumber);   // такого налога в ККТ нет
-            Assert.Equal(500, atol.GetKKMMoney());   // безналичная коррекция не трогает ящик
+            Assert.Equal(799.7, atol.GetKKMMoney());   // безналичная коррекция не трогает ящик
 
-            Assert.Contains("КОПИЯ ЧЕКА №2", Printed(() => atol.PrintCheckCopy()));
-            Assert.Contains("КОРРЕКЦИЯ ПРИХОДА", Printed(() => atol.PrintCheckFromNumber(1)));
+            Assert.Contains("КОПИЯ ЧЕКА №3", Printed(() => atol.PrintCheckCopy()));
+            Assert.Contains("КОРРЕКЦИЯ ПРИХОДА", Printed(() => atol.PrintCheckFromNumber(2)));
         }
 
         [Fact]
@@ -209,12 +218,17 @@ namespace Tests
             var shtrih = new SHTRIH();
             shtrih.DeviceEnable();
             shtrih.SetPassword("30");
+            var correction = new driverKKM.CorrectionItem { CheckType = "Коррекция прихода", TaxNumber = "vat0", Sum = 300, PayType = 1 };
+            Assert.False(shtrih.PrintCheckCorrection(correction));   // смена не открыта
             shtrih.OpenSession();
             shtrih.RewritePaymentTable();
-            var correction = new driverKKM.CorrectionItem { CheckType = "Коррекция прихода", TaxNumber = "vat0", Sum = 300, PayType = 1 };
+            var items = new ObservableCollection<driverKKM.Item> { new driverKKM.Item { Name = "Диагностика", Price = 1000, Quantity = 1, TaxNumber = "none" } };
+            Assert.True(shtrih.PrintCheck("Приход", items, new ObservableCollection<driverKKM.ShtrihPayment> { new driverKKM.ShtrihPayment { Summ2 = 1000 } }, "", ""));
             string check = Printed(() => Assert.True(shtrih.PrintCheckCorrection(correction)));
             Assert.Contains("КОРРЕКЦИЯ ПРИХОДА", check);
             Assert.Contains("ЭЛЕКТРОННЫМИ: 300.00", check);
+            Assert.DoesNotContain("НАЛИЧНЫМИ", check);   // карта прошлого чека не переходит в коррекцию
+            Assert.Contains("СУММА ПО СТАВКЕ НДС 0%: 300.00", check);
             Assert.Matches("^[0-9]{16}$", shtrih.GetNumberFN());
 
             Assert.Contains("ЭЛЕКТРОННЫМИ: 300.00", Printed(() => shtrih.PrintCheckCopy()));

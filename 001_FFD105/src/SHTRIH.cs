@@ -305,15 +305,15 @@ namespace driverKKM
             {
                 System.Windows.MessageBox.Show("Смена превысила 24 часа!", "Ошибка!", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
             }
-            double TotalSumm = 0;
-            double TotalPayment = 0;
-            double TotalCard = 0;
+            decimal TotalSumm = 0;
+            decimal TotalPayment = 0;
+            decimal TotalCard = 0;
             foreach (Item item in Items)
-                TotalSumm += item.Price * item.Quantity;
+                TotalSumm += (decimal)item.Price * (decimal)item.Quantity;
             foreach (ShtrihPayment item in Payments)
-                TotalPayment += item.Summ1 + item.Summ2;
+                TotalPayment += (decimal)item.Summ1 + (decimal)item.Summ2;
             foreach (ShtrihPayment item in Payments.Where(s=>s.Summ2 >= 0))
-                TotalCard += item.Summ2;
+                TotalCard += (decimal)item.Summ2;
             if(Items.Count < 100)
             {
                 if (TotalPayment >= TotalSumm)
@@ -341,14 +341,18 @@ namespace driverKKM
                             driver.FNSendCustomerEmail();
                         }
                         driver.StringForPrinting = "===================================";
-                        driver.Summ1 = driver.Summ2 = 0;
+                        driver.Summ1 = driver.Summ2 = driver.Summ3 = driver.Summ9 = 0; //без сумм, оставшихся от чека коррекции
                         foreach (ShtrihPayment Payment in Payments)
                         {
                             driver.Summ1 += Convert.ToDecimal(Payment.Summ1);
                             driver.Summ2 += Convert.ToDecimal(Payment.Summ2);
                             
                         }
-                        driver.FNCloseCheckEx();
+                        if (driver.FNCloseCheckEx() != 0)
+                        {
+                            System.Windows.MessageBox.Show("Код ошибки: " + driver.ResultCode + " \"" + driver.ResultCodeDescription + "\"", "Ошибка!", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
+                            return false;
+                        }
 
                         #region получение FPD и FDN
                         NumberFD = driver.DocumentNumber;
@@ -387,6 +391,7 @@ namespace driverKKM
             else if (CorrectionItem.CheckType == "Коррекция расхода")
                 driver.CalculationSign = 3;
             driver.Summ1 = CorrectionItem.Sum;
+            driver.Summ2 = driver.Summ3 = driver.Summ9 = 0; //без сумм, оставшихся от прошлого чека
             if (CorrectionItem.PayType == 0)
                 driver.Summ2 = CorrectionItem.Sum;
             else
@@ -394,10 +399,9 @@ namespace driverKKM
             string TaxNumber = CorrectionItem.TaxNumber;
             if(TaxNumber == "vat0")
             {
-                driver.Summ7 = 15;
+                driver.Summ9 = CorrectionItem.Sum; //сумма расчёта по ставке НДС 0%
             }
-            driver.FNBuildCorrectionReceipt2();
-            return true;
+            return driver.FNBuildCorrectionReceipt2() == 0;
         }
 
         void Type(string CheckType)

@@ -19,6 +19,7 @@ namespace DrvFRLib
         public decimal Summ2 { get; set; }
         public decimal Summ3 { get; set; }
         public decimal Summ7 { get; set; }
+        public decimal Summ9 { get; set; }
         public int RegisterNumber { get; set; }
         public int DocumentNumber { get; set; }
         public bool CutType { get; set; }
@@ -247,6 +248,7 @@ namespace DrvFRLib
             var lines = new List<string> { "Тип коррекции: " + (CorrectionType == 0 ? "самостоятельно" : "по предписанию"), Money("ИТОГ", Summ1) };
             AddPayment(lines, 1, Summ2);
             AddPayment(lines, 2, Summ3);
+            if (Summ9 != 0) lines.Add(Money("СУММА ПО СТАВКЕ НДС 0%", Summ9));
             cash += (CalculationSign == 1 ? 1 : -1) * Summ2;
             receipts++;
             return Fiscal(CalculationSign == 1 ? "КОРРЕКЦИЯ ПРИХОДА" : "КОРРЕКЦИЯ РАСХОДА", lines);

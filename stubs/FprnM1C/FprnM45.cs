@@ -30,7 +30,7 @@ namespace FprnM1C
         public int CheckMode { get; set; }
         public string Name { get; set; }
         public double Price { get; set; }
-        public double Quantity { get; set; }
+        public double Quantity { get; set; } = 1;
         public int Department { get; set; }
         public int TaxTypeNumber { get; set; }
         public int TypeClose { get; set; }
@@ -214,9 +214,6 @@ namespace FprnM1C
         public int NewDocument()
         {
             attributes.Clear();
-            Name = "";
-            Price = 0;
-            Quantity = 1;
             return Ok();
         }
 

@@ -285,15 +285,15 @@ namespace driverKKM.FFD_105
         {
             GetTaxes(Items);
             AnnulateCheck();
-            double TotalSumm = 0;
-            double TotalPayment = 0;
-            double TotalCard = 0;
+            decimal TotalSumm = 0;
+            decimal TotalPayment = 0;
+            decimal TotalCard = 0;
             foreach (Item item in Items)
-                TotalSumm += item.Price * item.Quantity;
+                TotalSumm += (decimal)item.Price * (decimal)item.Quantity;
             foreach (AtolPayment item in Payments)
-                TotalPayment += item.Summ;
+                TotalPayment += (decimal)item.Summ;
             foreach (AtolPayment item in Payments.Where(s => s.TypeClose == 1))
-                TotalCard += item.Summ;
+                TotalCard += (decimal)item.Summ;
             if (Items.Count <= 100)
             {
                 if (TotalPayment >= TotalSumm)
@@ -306,6 +306,7 @@ namespace driverKKM.FFD_105
                         if (driver.SetMode() != 0)
                         {
                             System.Windows.MessageBox.Show("Код ошибки: " + driver.ResultCode + " \"" + driver.ResultDescription + "\"", "Ошибка!", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
+                            return false;
                         }
 
                         driver.NewDocument();
@@ -354,7 +355,11 @@ namespace driverKKM.FFD_105
                             driver.Summ = Payment.Summ;
                             driver.Payment();
                         }
-                        driver.CloseCheck();
+                        if (driver.CloseCheck() != 0)
+                        {
+                            System.Windows.MessageBox.Show("Код ошибки: " + driver.ResultCode + " \"" + driver.ResultDescription + "\"", "Ошибка!", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
+                            return false;
+                        }
 
                         return true;
                     }
@@ -400,6 +405,7 @@ namespace driverKKM.FFD_105
                         if (driver.SetMode() != 0)
                         {
                             System.Windows.MessageBox.Show("Код ошибки: " + driver.ResultCode + " \"" + driver.ResultDescription + "\"", "Ошибка!", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
+                            return false;
                         }
 
                         driver.NewDocument();
@@ -449,7 +455,11 @@ namespace driverKKM.FFD_105
                             driver.Payment();
                         }
 
-                        driver.CloseCheck();
+                        if (driver.CloseCheck() != 0)
+                        {
+                            System.Windows.MessageBox.Show("Код ошибки: " + driver.ResultCode + " \"" + driver.ResultDescription + "\"", "Ошибка!", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
+                            return false;
+                        }
 
                         return true;
                     }
@@ -570,7 +580,9 @@ namespace driverKKM.FFD_105
                     break;
             }
             driver.WriteAttribute();
+            driver.Name = CorrectionItem.Name;
             driver.Price = Convert.ToDouble(CorrectionItem.Sum);
+            driver.Quantity = 1;
             driver.Department = 0;
             driver.TaxTypeNumber = Convert.ToInt32(CorrectionItem.TaxNumber);
             driver.Registration();
@@ -578,8 +590,7 @@ namespace driverKKM.FFD_105
                 driver.TypeClose = 0;
             else driver.TypeClose = 1;
             driver.Summ = Convert.ToDouble(CorrectionItem.Sum);
-            driver.CloseCheck();
-            return true;
+            return driver.CloseCheck() == 0;
         }
 
         public override void PrintReportOnCurrentStateOfSettlement()

@@ -307,6 +307,7 @@ namespace driverKKM
                         if (driver.SetMode() != 0)
                         {
                             System.Windows.MessageBox.Show("Код ошибки: " + driver.ResultCode + " \"" + driver.ResultDescription + "\"", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                            return false;
                         }
 
                         driver.NewDocument();
@@ -357,7 +358,11 @@ namespace driverKKM
                             driver.Summ = onPayment.Summ;
                             driver.Payment();
                         }
-                        driver.CloseCheck();
+                        if (driver.CloseCheck() != 0)
+                        {
+                            System.Windows.MessageBox.Show("Код ошибки: " + driver.ResultCode + " \"" + driver.ResultDescription + "\"", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                            return false;
+                        }
                         return true;
                     }
                     else
@@ -460,21 +465,21 @@ namespace driverKKM
         public override bool PrintElectronCheck(string CheckType, ObservableCollection<Item> Items, ObservableCollection<AtolPayment> Payments, string Email, string Phone)
         {
             GetTaxes(Items);
-            double SumCheck = 0;
-            double AllSumm = 0;
-            double SumTypeClose = 0;
+            decimal SumCheck = 0;
+            decimal AllSumm = 0;
+            decimal SumTypeClose = 0;
             foreach (Item onItem in Items)
             {
-                SumCheck = SumCheck + onItem.Price * onItem.Quantity;
+                SumCheck = SumCheck + (decimal)onItem.Price * (decimal)onItem.Quantity;
             }
 
             foreach (AtolPayment onPayment in Payments)
             {
-                AllSumm = AllSumm + onPayment.Summ;
+                AllSumm = AllSumm + (decimal)onPayment.Summ;
             }
             foreach (AtolPayment onPayment in Payments.Where(s => s.TypeClose == 1))
             {
-                SumTypeClose = SumTypeClose + onPayment.Summ;
+                SumTypeClose = SumTypeClose + (decimal)onPayment.Summ;
             }
 
             if (Items.Count <= 100)
@@ -488,6 +493,7 @@ namespace driverKKM
                         if (driver.SetMode() != 0)
                         {
                             System.Windows.MessageBox.Show("Код ошибки: " + driver.ResultCode + " \"" + driver.ResultDescription + "\"", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                            return false;
                         }
 
                         driver.NewDocument();
@@ -539,7 +545,11 @@ namespace driverKKM
                             driver.Summ = onPayment.Summ;
                             driver.Payment();
                         }
-                        driver.CloseCheck();
+                        if (driver.CloseCheck() != 0)
+                        {
+                            System.Windows.MessageBox.Show("Код ошибки: " + driver.ResultCode + " \"" + driver.ResultDescription + "\"", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                            return false;
+                        }
                         return true;
                     }
                     else
@@ -593,7 +603,9 @@ namespace driverKKM
             }
             driver.WriteAttribute();
 
+            driver.Name = CorrectionItem.Name;
             driver.Price = Convert.ToDouble(CorrectionItem.Sum);
+            driver.Quantity = 1;
             driver.Department = 0;
             driver.TaxTypeNumber = Convert.ToInt32(CorrectionItem.TaxNumber);
 
@@ -608,9 +620,8 @@ namespace driverKKM
                 driver.TypeClose = 1; //Безнал
             }  
             driver.Summ = Convert.ToDouble(CorrectionItem.Sum);
-            driver.CloseCheck();
 
-            return true;
+            return driver.CloseCheck() == 0;
         }
 
         public override void PrintReportOnCurrentStateOfSettlement()
