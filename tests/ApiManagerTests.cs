@@ -32,6 +32,7 @@ namespace Tests
         {
             Assert.Equal("single_page", await ApiManager.LoadRepairs(Backend.Token));
             Assert.Equal(new[] { 103, 102, 101 }, SingletonData.Instance.repairs.Select(r => r.id));
+            Assert.True(SingletonData.Instance.repairs[0].workDones[0].work.enabled);
             Assert.Equal("single_page", await ApiManager.LoadSales(Backend.Token));
             Assert.Equal(new[] { 202, 201 }, SingletonData.Instance.sells.Select(s => s.id));
         }

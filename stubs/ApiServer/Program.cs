@@ -103,11 +103,10 @@ namespace ApiServer
             int pageCount = (records.Count + perPage - 1) / perPage;
             var pageRecords = new JsonArray(records.Skip((page - 1) * perPage).Take(perPage).Select(r => r.DeepClone()).ToArray());
 
-            // ApiManager читает число страниц как четвёртый заголовок ответа
             context.Response.Headers.Add("X-Pagination-Total-Count", records.Count.ToString());
+            context.Response.Headers.Add("X-Pagination-Page-Count", pageCount.ToString());
             context.Response.Headers.Add("X-Pagination-Current-Page", page.ToString());
             context.Response.Headers.Add("X-Pagination-Per-Page", perPage.ToString());
-            context.Response.Headers.Add("X-Pagination-Page-Count", pageCount.ToString());
             Answer(context, 200, pageRecords.ToJsonString());
         }
 

@@ -12,7 +12,7 @@ namespace RenraVik
         public UpdateWindow()
         {
             InitializeComponent();
-            int CurrentVersion = GlobalVariables.VersionNumber(Properties.Settings.Default.version);
+            System.Version CurrentVersion = GlobalVariables.VersionNumber(Properties.Settings.Default.version);
             Versions.ItemsSource = GlobalVariables.getInstance().UpdateInfoCollection
                 .Where(u => GlobalVariables.VersionNumber(u.Version) > CurrentVersion)
                 .OrderByDescending(u => GlobalVariables.VersionNumber(u.Version))

@@ -37,7 +37,7 @@ namespace RenraVik.Data.Updater
                 return false;
             }
             UpdateInfoCollection.Clear();
-            string MaxVersion = "0";
+            string MaxVersion = "0.0";
             foreach (XElement el in doc.Root.Elements())
             {
                 UpdateInfo ui = new UpdateInfo();
@@ -53,10 +53,10 @@ namespace RenraVik.Data.Updater
             return true;
         }
 
-        // Версия как число из её цифр, как их сравнивают OperationListWindow и Updater: "1.1.0" -> 110
-        public static int VersionNumber(string Version)
+        // Версия для сравнения по частям, как их сравнивают OperationListWindow и Updater: "1.0.10" новее "1.0.9"
+        public static System.Version VersionNumber(string Version)
         {
-            return Convert.ToInt32(Version.Replace(".", ""));
+            return new System.Version(Version);
         }
     }
 }

@@ -42,11 +42,9 @@ namespace RenraVik
         {
             InitializeComponent();
             string Str1 = Properties.Settings.Default.version;
-            Str1 = Str1.Replace(".", "");
             string Str2 = Properties.Settings.Default.MaxAvailableVersion;
-            Str2 = Str2.Replace(".", "");
 
-            if (Convert.ToInt32(Str2) > Convert.ToInt32(Str1))
+            if (new Version(Str2) > new Version(Str1))
             {
                 Run runText = new Run("Доступно обновление до версии: v."+ RenraVik.Properties.Settings.Default.MaxAvailableVersion);
                 UpdateLink.Inlines.Add(runText);
@@ -483,6 +481,9 @@ namespace RenraVik
     {
             ((Xceed.Wpf.Toolkit.DropDownButton)PrintRecieptButton).IsOpen = false;
             ObservableCollection<ItemForPrint> ItemsForPrint = new ObservableCollection<ItemForPrint>();
+            Items.Clear(); //позиции и оплаты прошлого чека, если он не напечатан
+            AtolPayments.Clear();
+            ShtrihPayments.Clear();
         try
         {
             decimal Itog = 0, Discount = 0, DiscountPercent = 0;
@@ -552,7 +553,7 @@ namespace RenraVik
                 {
                     decimal DiscountNumValue = (decimal.One - DiscountPercent / 100);
                     decimal Sum = 0;
-                    foreach (ItemForPrint Ifp in ItemsForPrint)
+                    foreach (ItemForPrint Ifp in ItemsForPrint.Skip(IsDiscountPercentWork ? Parts.Count : 0)) //процент от работ - только от суммы работ
                     {
                         Sum += Ifp.TotalPrice;
                     }
@@ -875,7 +876,7 @@ namespace RenraVik
                         Name = item.Name,
                         Quantity = Convert.ToDouble(item.Quantity),
                         Price = Convert.ToDouble(item.TotalPrice / item.Quantity),
-                        TaxNumber = Tax.ToString()
+                        TaxNumber = item.Tax.ToString()
                     };
                     Items.Add(itemTmp);
                 }
@@ -898,7 +899,8 @@ namespace RenraVik
                     {
                         Name = FullItem.Name,
                         TotalPrice = (FullItem.TotalPrice / FullItem.Quantity) - DopSum,
-                        Quantity = 1
+                        Quantity = 1,
+                        Tax = FullItem.Tax
                     };
                     ItemsForPrint.Add(NewItem);
                     FullItem.TotalPrice -= FullItem.TotalPrice / FullItem.Quantity;
@@ -916,7 +918,7 @@ namespace RenraVik
                         Name = item.Name,
                         Quantity = Convert.ToDouble(item.Quantity),
                         Price = Convert.ToDouble(item.TotalPrice / item.Quantity),
-                        TaxNumber = Tax.ToString()
+                        TaxNumber = item.Tax.ToString()
                     };
                     Items.Add(itemTmp);
                 }
@@ -1055,11 +1057,14 @@ namespace RenraVik
         {
             ((Xceed.Wpf.Toolkit.DropDownButton)PrintRecieptButton).IsOpen = false;
             ObservableCollection<ItemForPrint> ItemsForPrint = new ObservableCollection<ItemForPrint>();
+            Items.Clear(); //позиции и оплаты прошлого чека, если он не напечатан
+            AtolPayments.Clear();
+            ShtrihPayments.Clear();
             try
             {
                 decimal Itog = 0, Discount = 0, DiscountPercent = 0;
                 int Count = 0, ItemCount = 0;
-                bool IsDiscount = false, IsDiscountPercent = false;
+                bool IsDiscount = false, IsDiscountPercent = false, IsDiscountPercentWork = false;
                 foreach (Interfases.ItemInterface item in Parts)
                 {
                     ItemCount += item.ItemAmount;
@@ -1092,13 +1097,28 @@ namespace RenraVik
                 {
                     foreach (Interfases.DiscountAdditionInterfaсe addition in Discounts.Where(t => t.DAIDescription.Contains("сумма")))
                     {
-                        Discount += addition.DAIAmount;
+                        if (addition.DAIIsDiscount)
+                            Discount += addition.DAIAmount;
+                        else
+                            Discount -= addition.DAIAmount;
                         IsDiscount = true;
                     }
                     foreach (Interfases.DiscountAdditionInterfaсe addition in Discounts.Where(t => t.DAIDescription.Contains("% от полной")))
                     {
-                        DiscountPercent += addition.DAIAmount;
+                        if (addition.DAIIsDiscount)
+                            DiscountPercent += addition.DAIAmount;
+                        else
+                            DiscountPercent -= addition.DAIAmount;
                         IsDiscountPercent = true;
+                    }
+                    foreach (Interfases.DiscountAdditionInterfaсe addition in Discounts.Where(t => t.DAIDescription.Contains("% от стоимости работ")))
+                    {
+                        if (addition.DAIIsDiscount)
+                            DiscountPercent += addition.DAIAmount;
+                        else
+                            DiscountPercent -= addition.DAIAmount;
+                        IsDiscountPercent = true;
+                        IsDiscountPercentWork = true;
                     }
                 }
                 NumberTax Tax = NumberTax.none;
@@ -1108,7 +1128,7 @@ namespace RenraVik
                     {
                         decimal DiscountNumValue = (decimal.One - DiscountPercent / 100);
                         decimal Sum = 0;
-                        foreach (ItemForPrint Ifp in ItemsForPrint)
+                        foreach (ItemForPrint Ifp in ItemsForPrint.Skip(IsDiscountPercentWork ? Parts.Count : 0))
                         {
                             Sum += Ifp.TotalPrice;
                         }
@@ -1126,7 +1146,7 @@ namespace RenraVik
                 {
                     foreach (Interfases.ItemInterface item in Parts)
                     {
-                        decimal DiscountNumValue = (decimal.One - DiscountPercent / 100);
+                        decimal DiscountNumValue = IsDiscountPercentWork ? decimal.One : (decimal.One - DiscountPercent / 100);
                         decimal x1 = ((item.ItemTotalWithVat * DiscountNumValue) - (Discount / ItemCount));
                         decimal SingleItog1 = x1 / item.ItemAmount;
                         SingleItog1 = GetRound(SingleItog1);
@@ -1269,8 +1289,8 @@ namespace RenraVik
              bool? dialogResult = Upwindow.ShowDialog();
              if (dialogResult == true)
              {
-                string str = Directory.GetCurrentDirectory() + "\\Updater.exe";
-                Process.Start(str);
+                string str = AppDomain.CurrentDomain.BaseDirectory + "Updater.exe";
+                Process.Start(new ProcessStartInfo(str) { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory });
              }
         } 
 

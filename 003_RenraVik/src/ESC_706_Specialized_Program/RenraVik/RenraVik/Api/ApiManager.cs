@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using RestSharp;
@@ -54,7 +55,7 @@ namespace RenraVik.Api
                     authRequest.AddParameter("sort", "-id");
                     authRequest.AddParameter("per-page", "50");
                     var response = client.Execute(authRequest);
-                    var headers = response.Headers[3];
+                    var headers = response.Headers.First(h => h.Name.Equals("X-Pagination-Page-Count", StringComparison.OrdinalIgnoreCase));
                     if (Convert.ToInt32(headers.Value) > 1)
                     {
                         var rawJson = response.Content;
@@ -94,7 +95,7 @@ namespace RenraVik.Api
                     authRequest.AddParameter("per-page", "50");
                     authRequest.AddParameter("page", Page);
                     var response = client.Execute(authRequest);
-                    var headers = response.Headers[3];
+                    var headers = response.Headers.First(h => h.Name.Equals("X-Pagination-Page-Count", StringComparison.OrdinalIgnoreCase));
                     if (Page == Convert.ToInt32(headers.Value))
                     {
                         var rawJson = response.Content;
@@ -133,7 +134,7 @@ namespace RenraVik.Api
                     authRequest.AddParameter("sort", "-id");
                     authRequest.AddParameter("per-page", "50");
                     var response = client.Execute(authRequest);
-                    var headers = response.Headers[3];
+                    var headers = response.Headers.First(h => h.Name.Equals("X-Pagination-Page-Count", StringComparison.OrdinalIgnoreCase));
                     if (Convert.ToInt32(headers.Value) > 1)
                     {
                         var rawJson = response.Content;
@@ -174,7 +175,7 @@ namespace RenraVik.Api
                     authRequest.AddParameter("per-page", "50");
                     authRequest.AddParameter("page", Page);
                     var response = client.Execute(authRequest);
-                    var headers = response.Headers[3];
+                    var headers = response.Headers.First(h => h.Name.Equals("X-Pagination-Page-Count", StringComparison.OrdinalIgnoreCase));
                     if (Page == Convert.ToInt32(headers.Value))
                     {
                         var rawJson = response.Content;

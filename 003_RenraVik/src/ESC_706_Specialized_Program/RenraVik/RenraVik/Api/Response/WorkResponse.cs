@@ -23,7 +23,7 @@ namespace RenraVik.Api.Response
             work.id = id;
             work.name = name;
             work.price = decimal.Parse(price, System.Globalization.CultureInfo.InvariantCulture);
-            work.enabled = enabled == 0 ? true : false;
+            work.enabled = enabled != 0;
             work.catid = catid;
             work.vat = vat;
             return work;
