@@ -19,7 +19,7 @@ namespace Updater
     /// </summary>
     public partial class MainWindow : Window
     {
-        string FullPath = "";
+        string FullPath = Directory.GetCurrentDirectory() + "\\RenraVik.exe"; //если RenraVik не был запущен
         public MainWindow()
         {
             InitializeComponent();
@@ -77,13 +77,11 @@ namespace Updater
                 return;
             }
 
-            string MaxVersion = "0";
+            string MaxVersion = "0.0";
             foreach (UpdateInfo update in UpdateList)
             {
                 string str1 = update.Version;
-                int int1 = Convert.ToInt32(str1.Replace(".", ""));
-                int int2 = Convert.ToInt32(MaxVersion.Replace(".", ""));
-                if (int1 > int2) MaxVersion = update.Version;
+                if (new Version(str1) > new Version(MaxVersion)) MaxVersion = update.Version;
             }
 
             UpdateInfo CurrentUpdate = UpdateList.Where(i => i.Version == MaxVersion).FirstOrDefault();
@@ -105,93 +103,106 @@ namespace Updater
 
         private async void StartUpdate(string ServerPath, UpdateInfo CurrentUpdate)
         {
-            Uri uri = new Uri(ServerPath + CurrentUpdate.UpdateArchive);
-            string DownloadFileName = "Update_tmp_" + DateTime.Now.ToShortDateString() + ".zip";
-            await DownloadFileAsync(uri, DownloadFileName, Progress);
-            var progressHandler = new Progress<int>(value =>
+            try
             {
-                Progress.Value = value;
-            });
-            var progress = progressHandler as IProgress<int>;
-
-            var progressHandlerMessage = new Progress<string>(value =>
-            {
-                Message.Text = value;
-            });
-            var text = progressHandlerMessage as IProgress<string>;
-
-            var progressHandlerVisibility = new Progress<Visibility>(value =>
-            {
-                Buttons.Visibility = value;
-            });
-            var visibility = progressHandlerVisibility as IProgress<Visibility>;
-
-            string tmpDirr = Directory.GetCurrentDirectory() + "\\TMP\\";
-            IEnumerable<FileInfo> Files = Directory.GetFiles(tmpDirr).Select(f => new FileInfo(f));
-            string fileHash = "";
-            bool resultUnzip = false;
-
-            await Task.Run(() =>
-            {
-                #region Проверка целостности архива
-                progress.Report(34);
-
-                foreach (FileInfo file in Files
-                    .Where(x => x.Name == DownloadFileName))
+                Uri uri = new Uri(ServerPath + CurrentUpdate.UpdateArchive);
+                string DownloadFileName = "Update_tmp_" + DateTime.Now.ToString("dd.MM.yyyy") + ".zip";
+                await DownloadFileAsync(uri, DownloadFileName, Progress);
+                var progressHandler = new Progress<int>(value =>
                 {
-                    using (MD5 md5Hash = MD5.Create())
+                    Progress.Value = value;
+                });
+                var progress = progressHandler as IProgress<int>;
+
+                var progressHandlerMessage = new Progress<string>(value =>
+                {
+                    Message.Text = value;
+                });
+                var text = progressHandlerMessage as IProgress<string>;
+
+                var progressHandlerVisibility = new Progress<Visibility>(value =>
+                {
+                    Buttons.Visibility = value;
+                });
+                var visibility = progressHandlerVisibility as IProgress<Visibility>;
+
+                string tmpDirr = Directory.GetCurrentDirectory() + "\\TMP\\";
+                IEnumerable<FileInfo> Files = Directory.GetFiles(tmpDirr).Select(f => new FileInfo(f));
+                string fileHash = "";
+                bool resultUnzip = false;
+
+                await Task.Run(() =>
+                {
+                    #region Проверка целостности архива
+                    progress.Report(34);
+
+                    foreach (FileInfo file in Files
+                        .Where(x => x.Name == DownloadFileName))
                     {
-                        using (var stream = File.OpenRead(file.FullName))
+                        using (MD5 md5Hash = MD5.Create())
                         {
-                            byte[] hash = md5Hash.ComputeHash(stream);
-                            fileHash = BitConverter.ToString(hash).Replace("-", "").ToLower();
+                            using (var stream = File.OpenRead(file.FullName))
+                            {
+                                byte[] hash = md5Hash.ComputeHash(stream);
+                                fileHash = BitConverter.ToString(hash).Replace("-", "").ToLower();
+                            }
                         }
                     }
-                }
-                for (int i = 34; i < 58; i++)
-                {
-                    progress.Report(i);
-                    System.Threading.Thread.Sleep(20);
-                }
-                if (fileHash == CurrentUpdate.ArchiveMD5)
-                {
-                    //Распаковка Update
-                    ZipFile.ExtractToDirectory(tmpDirr + DownloadFileName, tmpDirr);
-                    File.Delete(tmpDirr + DownloadFileName);
-
-                    for (int i = 58; i < 66; i++)
+                    for (int i = 34; i < 58; i++)
                     {
                         progress.Report(i);
                         System.Threading.Thread.Sleep(20);
                     }
-                    resultUnzip = true;
+                    if (fileHash == CurrentUpdate.ArchiveMD5)
+                    {
+                        //Распаковка Update
+                        ZipFile.ExtractToDirectory(tmpDirr + DownloadFileName, tmpDirr);
+                        File.Delete(tmpDirr + DownloadFileName);
+
+                        for (int i = 58; i < 66; i++)
+                        {
+                            progress.Report(i);
+                            System.Threading.Thread.Sleep(20);
+                        }
+                        resultUnzip = true;
+                    }
+                    else
+                    {
+                        MessageBox.Show("Проверка загруженных файлов выявила несоответствия, возможно загрузка была прервана, обновление не будет установлено");
+                        visibility.Report(Visibility.Visible);
+                        text.Report("Ошибка обновления");
+                        File.Delete(tmpDirr + DownloadFileName);
+                        for (int i = 65; i >= 0; i--)
+                        {
+                            progress.Report(i);
+                            System.Threading.Thread.Sleep(10);
+                        }
+                        resultUnzip = false;
+                    }
+
+                    #endregion
+                });
+
+                if (resultUnzip)
+                {
+                    await MoveFiles();
                 }
                 else
                 {
-                    MessageBox.Show("Проверка загруженных файлов выявила несоответствия, возможно загрузка была прервана, обновление не будет установлено");
-                    visibility.Report(Visibility.Visible);
-                    text.Report("Ошибка обновления");
-                    File.Delete(tmpDirr + DownloadFileName);
-                    for (int i = 65; i >= 0; i--)
-                    {
-                        progress.Report(i);
-                        System.Threading.Thread.Sleep(10);
-                    }
-                    resultUnzip = false;
+                    return; //ошибка показана, ждём "Повторить" или "Отмена"
                 }
 
-                #endregion
-            });
-
-            if (resultUnzip)
-            {
-                await MoveFiles();
+                Directory.Delete(Directory.GetCurrentDirectory() + "\\TMP", true);
+                Progress.Value = 100;
+                Process.Start(FullPath);
+                Close();
             }
-
-            Directory.Delete(Directory.GetCurrentDirectory() + "\\TMP");
-            Progress.Value = 100;
-            Process.Start(FullPath);
-            Close();
+            catch (Exception)
+            {
+                MessageBox.Show("Не удалось загрузить или установить обновление", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Hand);
+                Message.Text = "Ошибка обновления";
+                Buttons.Visibility = Visibility.Visible;
+            }
         }
 
         private async Task MoveFiles()
@@ -217,7 +228,7 @@ namespace Updater
                 int count = NewFiles.Count();
                 int value = 66;
                 progress.Report(value);
-                int step = 34 / count;
+                int step = 34 / Math.Max(count, 1);
 
                 //Копирование файлов которых нет в каталоге с программой
                 foreach (FileInfo file in NewFiles)
@@ -254,7 +265,7 @@ namespace Updater
 
         private async Task DownloadFileAsync(Uri uri, string DownloadFileName, ProgressBar ProgressBar)
         {
-            WebClient webClient = new WebClient();
+            using WebClient webClient = new WebClient();
             webClient.DownloadProgressChanged += (o, e) =>
             {
                 ProgressBar.Value = e.ProgressPercentage / 3;
