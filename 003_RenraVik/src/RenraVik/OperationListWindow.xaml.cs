@@ -158,8 +158,8 @@ namespace RenraVik
         public ObservableCollection<Interfases.ItemInterface> Parts { get; set; }
         public ObservableCollection<Interfases.ItemInterface> Works { get; set; }
         public ObservableCollection<Interfases.CashInterface> Payments { get; set; }
-        public ObservableCollection<Interfases.DiscountAdditionInterfaсe> Discounts { get; set; }
-        public ObservableCollection<Interfases.DiscountAdditionInterfaсe> Additions { get; set; }
+        public ObservableCollection<Interfases.DiscountAdditionInterface> Discounts { get; set; }
+        public ObservableCollection<Interfases.DiscountAdditionInterface> Additions { get; set; }
         private ObservableCollection<driverKKM.Item> Items = new ObservableCollection<driverKKM.Item>();
         private ObservableCollection<driverKKM.AtolPayment> AtolPayments = new ObservableCollection<driverKKM.AtolPayment>();
         private ObservableCollection<driverKKM.ShtrihPayment> ShtrihPayments = new ObservableCollection<driverKKM.ShtrihPayment>();
@@ -259,8 +259,8 @@ namespace RenraVik
             Works = new ObservableCollection<Interfases.ItemInterface>(Item.GetWorks());
             Payments = new ObservableCollection<Interfases.CashInterface>(Item.GetCash());
 
-            List<Interfases.DiscountAdditionInterfaсe> DiscountsLoad = new List<Interfases.DiscountAdditionInterfaсe>();
-            List<Interfases.DiscountAdditionInterfaсe> AdditionLoad = new List<Interfases.DiscountAdditionInterfaсe>();
+            List<Interfases.DiscountAdditionInterface> DiscountsLoad = new List<Interfases.DiscountAdditionInterface>();
+            List<Interfases.DiscountAdditionInterface> AdditionLoad = new List<Interfases.DiscountAdditionInterface>();
 
             ItemName.Content = Item.GetTitle();
             ClientPhone = Item.GetPhone();
@@ -295,9 +295,9 @@ namespace RenraVik
             {
             }
 
-            Discounts = new ObservableCollection<Interfases.DiscountAdditionInterfaсe>(DiscountsLoad);
-            Additions = new ObservableCollection<Interfases.DiscountAdditionInterfaсe>(AdditionLoad);
-            foreach (Interfases.DiscountAdditionInterfaсe addition in Additions)
+            Discounts = new ObservableCollection<Interfases.DiscountAdditionInterface>(DiscountsLoad);
+            Additions = new ObservableCollection<Interfases.DiscountAdditionInterface>(AdditionLoad);
+            foreach (Interfases.DiscountAdditionInterface addition in Additions)
             {
                 Discounts.Add(addition);
             }
@@ -519,7 +519,7 @@ namespace RenraVik
 
             if (Discounts.Count > 0)
             {
-                foreach (Interfases.DiscountAdditionInterfaсe addition in Discounts.Where(t => t.DAIDescription.Contains("сумма")))
+                foreach (Interfases.DiscountAdditionInterface addition in Discounts.Where(t => t.DAIDescription.Contains("сумма")))
                 {
                     if (addition.DAIIsDiscount)
                         Discount += addition.DAIAmount;
@@ -527,7 +527,7 @@ namespace RenraVik
                         Discount -= addition.DAIAmount;
                     IsDiscount = true;
                 }
-                foreach (Interfases.DiscountAdditionInterfaсe addition in Discounts.Where(t => t.DAIDescription.Contains("% от полной")))
+                foreach (Interfases.DiscountAdditionInterface addition in Discounts.Where(t => t.DAIDescription.Contains("% от полной")))
                 {
                     if (addition.DAIIsDiscount)
                         DiscountPercent += addition.DAIAmount;
@@ -536,7 +536,7 @@ namespace RenraVik
                     IsDiscountPercent = true;
                 }
 
-                foreach (Interfases.DiscountAdditionInterfaсe addition in Discounts.Where(t => t.DAIDescription.Contains("% от стоимости работ")))
+                foreach (Interfases.DiscountAdditionInterface addition in Discounts.Where(t => t.DAIDescription.Contains("% от стоимости работ")))
                 {
                     if (addition.DAIIsDiscount)
                         DiscountPercent += addition.DAIAmount;
@@ -1095,7 +1095,7 @@ namespace RenraVik
 
                 if (Discounts.Count > 0)
                 {
-                    foreach (Interfases.DiscountAdditionInterfaсe addition in Discounts.Where(t => t.DAIDescription.Contains("сумма")))
+                    foreach (Interfases.DiscountAdditionInterface addition in Discounts.Where(t => t.DAIDescription.Contains("сумма")))
                     {
                         if (addition.DAIIsDiscount)
                             Discount += addition.DAIAmount;
@@ -1103,7 +1103,7 @@ namespace RenraVik
                             Discount -= addition.DAIAmount;
                         IsDiscount = true;
                     }
-                    foreach (Interfases.DiscountAdditionInterfaсe addition in Discounts.Where(t => t.DAIDescription.Contains("% от полной")))
+                    foreach (Interfases.DiscountAdditionInterface addition in Discounts.Where(t => t.DAIDescription.Contains("% от полной")))
                     {
                         if (addition.DAIIsDiscount)
                             DiscountPercent += addition.DAIAmount;
@@ -1111,7 +1111,7 @@ namespace RenraVik
                             DiscountPercent -= addition.DAIAmount;
                         IsDiscountPercent = true;
                     }
-                    foreach (Interfases.DiscountAdditionInterfaсe addition in Discounts.Where(t => t.DAIDescription.Contains("% от стоимости работ")))
+                    foreach (Interfases.DiscountAdditionInterface addition in Discounts.Where(t => t.DAIDescription.Contains("% от стоимости работ")))
                     {
                         if (addition.DAIIsDiscount)
                             DiscountPercent += addition.DAIAmount;

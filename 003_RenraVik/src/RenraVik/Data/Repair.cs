@@ -117,13 +117,13 @@ namespace RenraVik.Data
             return payments.ConvertAll<CashInterface>((RepairPayment x) => { return x; });
         }
 
-        public List<DiscountAdditionInterfaсe> getDiscount() {
-            return discounts.ConvertAll<DiscountAdditionInterfaсe>((RepairDiscount x) => { return x; });
+        public List<DiscountAdditionInterface> getDiscount() {
+            return discounts.ConvertAll<DiscountAdditionInterface>((RepairDiscount x) => { return x; });
         }
 
-        public List<DiscountAdditionInterfaсe> getAddition()
+        public List<DiscountAdditionInterface> getAddition()
         {
-            return additions.ConvertAll<DiscountAdditionInterfaсe>((RepairAddition x) => { return x; });
+            return additions.ConvertAll<DiscountAdditionInterface>((RepairAddition x) => { return x; });
         }
 
         public decimal GetPayed()

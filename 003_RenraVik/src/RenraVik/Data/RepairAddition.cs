@@ -3,7 +3,7 @@ using RenraVik.Interfases;
 
 namespace RenraVik.Data
 {
-    public class RepairAddition : DiscountAdditionInterfaсe
+    public class RepairAddition : DiscountAdditionInterface
     {
         const int TYPE_PERCENT = 1;
         const int TYPE_AMOUNT = 2;

@@ -3,7 +3,7 @@ using RenraVik.Interfases;
 
 namespace RenraVik.Data
 {
-    public class RepairDiscount : DiscountAdditionInterfaсe
+    public class RepairDiscount : DiscountAdditionInterface
     {
 
         const int TYPE_FULL = 1;

@@ -19,9 +19,9 @@ namespace RenraVik.Data.Sell
         public List<SellPayment> SellPayments { get; set; }
         public List<SellDiscount> SellDiscounts { get; set; }   
         // ИНТЕРФЕЙС
-        public List<DiscountAdditionInterfaсe> getAddition()
+        public List<DiscountAdditionInterface> getAddition()
         {
-            return new List<DiscountAdditionInterfaсe>();
+            return new List<DiscountAdditionInterface>();
         }
 
         public List<CashInterface> GetCash()
@@ -29,9 +29,9 @@ namespace RenraVik.Data.Sell
             return SellPayments.ConvertAll<CashInterface>((SellPayment x) => { return x; });
         }
 
-        public List<DiscountAdditionInterfaсe> getDiscount()
+        public List<DiscountAdditionInterface> getDiscount()
         {
-            return SellDiscounts.ConvertAll<DiscountAdditionInterfaсe>((SellDiscount x) => { return x; });
+            return SellDiscounts.ConvertAll<DiscountAdditionInterface>((SellDiscount x) => { return x; });
         }
 
         public List<ItemInterface> GetParts()

@@ -3,7 +3,7 @@ using RenraVik.Interfases;
 
 namespace RenraVik.Data.Sell
 {
-    public class SellDiscount : DiscountAdditionInterfaсe
+    public class SellDiscount : DiscountAdditionInterface
     {
 
         const int TYPE_PERCENT = 1;

@@ -5,7 +5,7 @@ namespace RenraVik.Interfases
         ItemInterface GetWorks();
         ItemInterface GetParts();
         CashInterface GetCash();
-        DiscountAdditionInterfaсe getDiscount();
-        DiscountAdditionInterfaсe getAddition();
+        DiscountAdditionInterface getDiscount();
+        DiscountAdditionInterface getAddition();
     }
 }

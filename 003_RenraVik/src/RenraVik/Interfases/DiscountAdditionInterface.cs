@@ -2,7 +2,7 @@ using System;
 
 namespace RenraVik.Interfases
 {
-    public interface DiscountAdditionInterfaсe
+    public interface DiscountAdditionInterface
     {
         Boolean DAIIsDiscount { get; }
         string DAIDescription { get; }

@@ -21,7 +21,7 @@ namespace RenraVik.Interfases
         List<ItemInterface> GetParts();
         List<CashInterface> GetCash();
 
-        List<DiscountAdditionInterfaсe> getDiscount();
-        List<DiscountAdditionInterfaсe> getAddition();
+        List<DiscountAdditionInterface> getDiscount();
+        List<DiscountAdditionInterface> getAddition();
     }
 }
