@@ -195,9 +195,7 @@ namespace driverKKM
             {
                 driver.RegisterNumber = 43;
                 driver.OFDLastError = 1;
-                int err = driver.GetRegister();
-                string resultDescription = driver.ResultDescription;
-                if (err == 0)
+                if (driver.GetRegister() == 0)
                 {
                     OFDInfo.OFD_NET_LastError = driver.OFDLastError; //Код ошибки работы с сетью
                     OFDInfo.OFD_NET_DocNumber = driver.DocNumber; //Номер документа с ошибкой работы с сетью
@@ -247,22 +245,19 @@ namespace driverKKM
         {
             driver.ValuePurpose = 0;
             driver.ReadFNParam();
-            string fnnum = driver.InboundStream;
-            return fnnum; 
+            return driver.InboundStream;
         }
         public override int GetNumberFD()
         {
             driver.RegisterNumber = 51;
             driver.GetRegister();
-            int NumberFD = driver.DocNumber;
-            return NumberFD;
+            return driver.DocNumber;
         }
         public override string GetFPD()
         {
             driver.RegisterNumber = 51;
             driver.GetRegister();
-            string FPD = driver.FiscalSign;
-            return FPD;
+            return driver.FiscalSign;
         }
         public override void RewritePaymentTable()
         {

@@ -328,7 +328,7 @@ namespace driverKKM
                             driver.Quantity = item.Quantity;
                             driver.Department = 1;
                             driver.Tax1 = Convert.ToInt32(item.TaxNumber);
-                            Type(CheckType);
+                            RegisterItem(CheckType);
                         }
                         if (Email != "")
                         {
@@ -396,15 +396,14 @@ namespace driverKKM
                 driver.Summ2 = CorrectionItem.Sum;
             else
                 driver.Summ3 = CorrectionItem.Sum;
-            string TaxNumber = CorrectionItem.TaxNumber;
-            if(TaxNumber == "vat0")
+            if(CorrectionItem.TaxNumber == "vat0")
             {
                 driver.Summ9 = CorrectionItem.Sum; //сумма расчёта по ставке НДС 0%
             }
             return driver.FNBuildCorrectionReceipt2() == 0;
         }
 
-        void Type(string CheckType)
+        void RegisterItem(string CheckType)
         {
             if (CheckType == "Приход")
                 driver.Sale();

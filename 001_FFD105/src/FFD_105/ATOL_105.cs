@@ -199,9 +199,7 @@ namespace driverKKM.FFD_105
             {
                 driver.RegisterNumber = 43;
                 driver.OFDLastError = 1;
-                int nRes = driver.GetRegister();
-                string Description = driver.ResultDescription;
-                if (nRes == 0)
+                if (driver.GetRegister() == 0)
                 {
                     OFDInfo.OFD_NET_LastError = driver.OFDLastError;
                     OFDInfo.OFD_NET_DocNumber = driver.DocNumber;
@@ -385,9 +383,9 @@ namespace driverKKM.FFD_105
         public override bool PrintElectronCheck(string CheckType, ObservableCollection<Item> Items, ObservableCollection<AtolPayment> Payments, string Email, string Phone)
         {
             GetTaxes(Items);
-            decimal TotalSumm = new decimal();
-            decimal TotalPayment = new decimal();
-            decimal TotalCard = new decimal();
+            decimal TotalSumm = 0;
+            decimal TotalPayment = 0;
+            decimal TotalCard = 0;
             foreach (Item item in Items)
                 TotalSumm += (decimal)item.Price * (decimal)item.Quantity;
             foreach (AtolPayment item in Payments)

@@ -65,9 +65,9 @@ namespace driverKKM.FFD_105
     {
         public virtual (int, string) GetResult()
         {
-            int q = 0;
-            string r = "";
-            return (q,r);
+            int resultCode = 0;
+            string msg = "";
+            return (resultCode, msg);
         }
         public virtual void Tune()
         {
