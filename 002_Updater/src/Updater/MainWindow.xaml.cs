@@ -80,8 +80,7 @@ namespace Updater
             string MaxVersion = "0.0";
             foreach (UpdateInfo update in UpdateList)
             {
-                string str1 = update.Version;
-                if (new Version(str1) > new Version(MaxVersion)) MaxVersion = update.Version;
+                if (new Version(update.Version) > new Version(MaxVersion)) MaxVersion = update.Version;
             }
 
             UpdateInfo CurrentUpdate = UpdateList.Where(i => i.Version == MaxVersion).FirstOrDefault();
@@ -108,23 +107,20 @@ namespace Updater
                 Uri uri = new Uri(ServerPath + CurrentUpdate.UpdateArchive);
                 string DownloadFileName = "Update_tmp_" + DateTime.Now.ToString("dd.MM.yyyy") + ".zip";
                 await DownloadFileAsync(uri, DownloadFileName, Progress);
-                var progressHandler = new Progress<int>(value =>
+                IProgress<int> progress = new Progress<int>(value =>
                 {
                     Progress.Value = value;
                 });
-                var progress = progressHandler as IProgress<int>;
 
-                var progressHandlerMessage = new Progress<string>(value =>
+                IProgress<string> text = new Progress<string>(value =>
                 {
                     Message.Text = value;
                 });
-                var text = progressHandlerMessage as IProgress<string>;
 
-                var progressHandlerVisibility = new Progress<Visibility>(value =>
+                IProgress<Visibility> visibility = new Progress<Visibility>(value =>
                 {
                     Buttons.Visibility = value;
                 });
-                var visibility = progressHandlerVisibility as IProgress<Visibility>;
 
                 string tmpDirr = Directory.GetCurrentDirectory() + "\\TMP\\";
                 IEnumerable<FileInfo> Files = Directory.GetFiles(tmpDirr).Select(f => new FileInfo(f));
@@ -207,11 +203,10 @@ namespace Updater
 
         private async Task MoveFiles()
         {
-            var progressHandler = new Progress<int>(value =>
+            IProgress<int> progress = new Progress<int>(value =>
             {
                 Progress.Value = value;
             });
-            var progress = progressHandler as IProgress<int>;
 
             #region Определяем изменившиеся файлы и перемещаем их
 
