@@ -33,8 +33,7 @@ namespace RenraVik.Api
                     return false;
                 }
                 AuthResponse authResponse = JsonConvert.DeserializeObject<AuthResponse>(rawJson);
-                var ok = authResponse.loadSingletone();
-                return ok;
+                return authResponse.loadSingletone();
             }
             catch (Exception)
             {
@@ -50,19 +49,18 @@ namespace RenraVik.Api
                 try
                 {
                     var client = new RestClient(API_BASE_URL);
-                    var authRequest = new RestRequest("repair/list", Method.GET);
-                    authRequest.AddParameter("token", token);
-                    authRequest.AddParameter("sort", "-id");
-                    authRequest.AddParameter("per-page", "50");
-                    var response = client.Execute(authRequest);
-                    var headers = response.Headers.First(h => h.Name.Equals("X-Pagination-Page-Count", StringComparison.OrdinalIgnoreCase));
-                    if (Convert.ToInt32(headers.Value) > 1)
+                    var request = new RestRequest("repair/list", Method.GET);
+                    request.AddParameter("token", token);
+                    request.AddParameter("sort", "-id");
+                    request.AddParameter("per-page", "50");
+                    var response = client.Execute(request);
+                    var pageCountHeader = response.Headers.First(h => h.Name.Equals("X-Pagination-Page-Count", StringComparison.OrdinalIgnoreCase));
+                    if (Convert.ToInt32(pageCountHeader.Value) > 1)
                     {
                         var rawJson = response.Content;
                         var listResponse = JsonConvert.DeserializeObject<List<RepairResponse>>(rawJson);
                         var listRepair = listResponse.ConvertAll(x => x.toRepair());
-                        SingletonData singletonalData = SingletonData.Instance;
-                        singletonalData.repairs = listRepair;
+                        SingletonData.Instance.repairs = listRepair;
                         return "true";
                     }
                     else
@@ -70,8 +68,7 @@ namespace RenraVik.Api
                         var rawJson = response.Content;
                         var listResponse = JsonConvert.DeserializeObject<List<RepairResponse>>(rawJson);
                         var listRepair = listResponse.ConvertAll(x => x.toRepair());
-                        SingletonData singletonalData = SingletonData.Instance;
-                        singletonalData.repairs = listRepair;
+                        SingletonData.Instance.repairs = listRepair;
                         return "single_page";
                     }
                 }
@@ -89,20 +86,19 @@ namespace RenraVik.Api
                 try
                 {
                     var client = new RestClient(API_BASE_URL);
-                    var authRequest = new RestRequest("repair/list", Method.GET);
-                    authRequest.AddParameter("token", token);
-                    authRequest.AddParameter("sort", "-id");
-                    authRequest.AddParameter("per-page", "50");
-                    authRequest.AddParameter("page", Page);
-                    var response = client.Execute(authRequest);
-                    var headers = response.Headers.First(h => h.Name.Equals("X-Pagination-Page-Count", StringComparison.OrdinalIgnoreCase));
-                    if (Page == Convert.ToInt32(headers.Value))
+                    var request = new RestRequest("repair/list", Method.GET);
+                    request.AddParameter("token", token);
+                    request.AddParameter("sort", "-id");
+                    request.AddParameter("per-page", "50");
+                    request.AddParameter("page", Page);
+                    var response = client.Execute(request);
+                    var pageCountHeader = response.Headers.First(h => h.Name.Equals("X-Pagination-Page-Count", StringComparison.OrdinalIgnoreCase));
+                    if (Page == Convert.ToInt32(pageCountHeader.Value))
                     {
                         var rawJson = response.Content;
                         var listResponse = JsonConvert.DeserializeObject<List<RepairResponse>>(rawJson);
                         var listRepair = listResponse.ConvertAll(x => x.toRepair());
-                        SingletonData singletonalData = SingletonData.Instance;
-                        singletonalData.repairs = listRepair;
+                        SingletonData.Instance.repairs = listRepair;
                         return "last_page";
                     }
                     else
@@ -110,8 +106,7 @@ namespace RenraVik.Api
                         var rawJson = response.Content;
                         var listResponse = JsonConvert.DeserializeObject<List<RepairResponse>>(rawJson);
                         var listRepair = listResponse.ConvertAll(x => x.toRepair());
-                        SingletonData singletonalData = SingletonData.Instance;
-                        singletonalData.repairs = listRepair;
+                        SingletonData.Instance.repairs = listRepair;
                         return "true";
                     }
                 }
@@ -129,19 +124,18 @@ namespace RenraVik.Api
                 try
                 {
                     var client = new RestClient(API_BASE_URL);
-                    var authRequest = new RestRequest("shop/list", Method.GET);
-                    authRequest.AddParameter("token", token);
-                    authRequest.AddParameter("sort", "-id");
-                    authRequest.AddParameter("per-page", "50");
-                    var response = client.Execute(authRequest);
-                    var headers = response.Headers.First(h => h.Name.Equals("X-Pagination-Page-Count", StringComparison.OrdinalIgnoreCase));
-                    if (Convert.ToInt32(headers.Value) > 1)
+                    var request = new RestRequest("shop/list", Method.GET);
+                    request.AddParameter("token", token);
+                    request.AddParameter("sort", "-id");
+                    request.AddParameter("per-page", "50");
+                    var response = client.Execute(request);
+                    var pageCountHeader = response.Headers.First(h => h.Name.Equals("X-Pagination-Page-Count", StringComparison.OrdinalIgnoreCase));
+                    if (Convert.ToInt32(pageCountHeader.Value) > 1)
                     {
                         var rawJson = response.Content;
                         var listResponse = JsonConvert.DeserializeObject<List<SellListResponse>>(rawJson);
                         var listSell = listResponse.ConvertAll(x => x.toSell());
-                        SingletonData singletonalData = SingletonData.Instance;
-                        singletonalData.sells = listSell;
+                        SingletonData.Instance.sells = listSell;
                         return "true";
                     }
                     else
@@ -149,8 +143,7 @@ namespace RenraVik.Api
                         var rawJson = response.Content;
                         var listResponse = JsonConvert.DeserializeObject<List<SellListResponse>>(rawJson);
                         var listSell = listResponse.ConvertAll(x => x.toSell());
-                        SingletonData singletonalData = SingletonData.Instance;
-                        singletonalData.sells = listSell;
+                        SingletonData.Instance.sells = listSell;
                         return "single_page";
                     }
                 }
@@ -169,20 +162,19 @@ namespace RenraVik.Api
                 try
                 {
                     var client = new RestClient(API_BASE_URL);
-                    var authRequest = new RestRequest("shop/list", Method.GET);
-                    authRequest.AddParameter("token", token);
-                    authRequest.AddParameter("sort", "-id");
-                    authRequest.AddParameter("per-page", "50");
-                    authRequest.AddParameter("page", Page);
-                    var response = client.Execute(authRequest);
-                    var headers = response.Headers.First(h => h.Name.Equals("X-Pagination-Page-Count", StringComparison.OrdinalIgnoreCase));
-                    if (Page == Convert.ToInt32(headers.Value))
+                    var request = new RestRequest("shop/list", Method.GET);
+                    request.AddParameter("token", token);
+                    request.AddParameter("sort", "-id");
+                    request.AddParameter("per-page", "50");
+                    request.AddParameter("page", Page);
+                    var response = client.Execute(request);
+                    var pageCountHeader = response.Headers.First(h => h.Name.Equals("X-Pagination-Page-Count", StringComparison.OrdinalIgnoreCase));
+                    if (Page == Convert.ToInt32(pageCountHeader.Value))
                     {
                         var rawJson = response.Content;
                         var listResponse = JsonConvert.DeserializeObject<List<SellListResponse>>(rawJson);
                         var listSell = listResponse.ConvertAll(x => x.toSell());
-                        SingletonData singletonalData = SingletonData.Instance;
-                        singletonalData.sells = listSell;
+                        SingletonData.Instance.sells = listSell;
                         return "last_page";
                     }
                     else
@@ -190,8 +182,7 @@ namespace RenraVik.Api
                         var rawJson = response.Content;
                         var listResponse = JsonConvert.DeserializeObject<List<SellListResponse>>(rawJson);
                         var listSell = listResponse.ConvertAll(x => x.toSell());
-                        SingletonData singletonalData = SingletonData.Instance;
-                        singletonalData.sells = listSell;
+                        SingletonData.Instance.sells = listSell;
                         return "true";
                     }
                 }

@@ -20,9 +20,7 @@ namespace RenraVik.Data
 
         public decimal totalWithVat
         {
-            get {
-                decimal vat = part.GetVat().GetPriceWithVat(price) * amount;
-                return vat;  }
+            get { return part.GetVat().GetPriceWithVat(price) * amount; }
         }
         public decimal vatTotal
         {

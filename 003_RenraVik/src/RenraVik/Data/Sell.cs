@@ -144,9 +144,9 @@ namespace RenraVik.Data.Sell
         public decimal getWorkSum()
         {
             decimal result = 0;
-            foreach (WorkSell workDone in WorkSells)
+            foreach (WorkSell workSell in WorkSells)
             {
-                result += workDone.totalWithVat;
+                result += workSell.totalWithVat;
             }
             return Math.Round(result, 2, MidpointRounding.AwayFromZero);
         }
@@ -154,9 +154,9 @@ namespace RenraVik.Data.Sell
         public decimal getPartSum()
         {
             decimal result = 0;
-            foreach (PartSell partRepair in PartSells)
+            foreach (PartSell partSell in PartSells)
             {
-                result += partRepair.totalWithVat;
+                result += partSell.totalWithVat;
             }
             return Math.Round(result, 2, MidpointRounding.AwayFromZero);
         }

@@ -20,12 +20,12 @@ namespace RenraVik.Api.Response
         {
             CashOperation cashOperation = new CashOperation();
             cashOperation.id = id;
-            cashOperation.byMoney = pointId == 0 ? false : true;
+            cashOperation.byMoney = pointId != 0;
             cashOperation.sum = decimal.Parse(sum, CultureInfo.InvariantCulture);
             cashOperation.actid = actid;
             cashOperation.acttype = acttype;
             cashOperation.customActType = customActType;
-            cashOperation.active = active == 1 ? true : false;
+            cashOperation.active = active == 1;
 
             return cashOperation;
         }

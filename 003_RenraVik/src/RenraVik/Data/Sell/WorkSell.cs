@@ -42,13 +42,13 @@ namespace RenraVik.Data.Sell
             {
                 switch (work.vat)
                 {
-                    case 5:
+                    case Work.VAT_TEN_ABOVE:
                         return (decimal)((double)price * 0.1);
-                    case 3:
+                    case Work.VAT_TEN_WITHIN:
                         return (decimal)((double)price / 1.1 * 0.1);
-                    case 4:
+                    case Work.VAT_EIGHTEEN_WITHIN:
                         return (decimal)((double)price / 1.18 * 0.18);
-                    case 6:
+                    case Work.VAT_EIGHTEEN_ABOVE:
                         return (decimal)((double)price * 0.18);
                     default:
                         return 0;
