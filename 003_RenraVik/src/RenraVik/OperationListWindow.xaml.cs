@@ -41,10 +41,7 @@ namespace RenraVik
         public OperationListWindow()
         {
             InitializeComponent();
-            string Str1 = Properties.Settings.Default.version;
-            string Str2 = Properties.Settings.Default.MaxAvailableVersion;
-
-            if (new Version(Str2) > new Version(Str1))
+            if (new Version(Properties.Settings.Default.MaxAvailableVersion) > new Version(Properties.Settings.Default.version))
             {
                 Run runText = new Run("Доступно обновление до версии: v."+ RenraVik.Properties.Settings.Default.MaxAvailableVersion);
                 UpdateLink.Inlines.Add(runText);
@@ -479,7 +476,7 @@ namespace RenraVik
     public string ClientEmail;
     private void PrintRecieptButton_Click(object sender, RoutedEventArgs e)
     {
-            ((Xceed.Wpf.Toolkit.DropDownButton)PrintRecieptButton).IsOpen = false;
+            PrintRecieptButton.IsOpen = false;
             ObservableCollection<ItemForPrint> ItemsForPrint = new ObservableCollection<ItemForPrint>();
             Items.Clear(); //позиции и оплаты прошлого чека, если он не напечатан
             AtolPayments.Clear();
@@ -574,39 +571,39 @@ namespace RenraVik
                     foreach (Interfases.ItemInterface item in Parts)
                     {
                         decimal DiscountNumValue = (decimal.One - DiscountPercent / 100);
-                        decimal x1 = ((item.ItemTotalWithVat * DiscountNumValue) - (Discount / ItemCount));
-                        decimal SingleItog1 = x1 / item.ItemAmount;
-                        SingleItog1 = GetRound(SingleItog1);
-                        Tax = GetTax(item);
-
-                        driverKKM.Item Item = new driverKKM.Item()
-                        {
-                            Name = item.ItemName,
-                            Quantity = ((double)item.ItemAmount),
-                            Price = Convert.ToDouble(SingleItog1),
-                            TaxNumber = Tax.ToString()
-                        };
-
-                        Items.Add(Item);
-                        Itog = Itog + x1;
-                    }
-                    foreach (Interfases.ItemInterface item in Works)
-                    {
-                        decimal DiscountNumValue = (decimal.One - DiscountPercent / 100);
-                        decimal x1 = ((item.ItemTotalWithVat * DiscountNumValue) - (Discount / ItemCount));
-                        decimal SingleItog = x1 / item.ItemAmount;
+                        decimal ItemItog = ((item.ItemTotalWithVat * DiscountNumValue) - (Discount / ItemCount));
+                        decimal SingleItog = ItemItog / item.ItemAmount;
                         SingleItog = GetRound(SingleItog);
                         Tax = GetTax(item);
 
                         driverKKM.Item Item = new driverKKM.Item()
                         {
                             Name = item.ItemName,
-                            Quantity = ((double)item.ItemAmount),
+                            Quantity = item.ItemAmount,
+                            Price = Convert.ToDouble(SingleItog),
+                            TaxNumber = Tax.ToString()
+                        };
+
+                        Items.Add(Item);
+                        Itog = Itog + ItemItog;
+                    }
+                    foreach (Interfases.ItemInterface item in Works)
+                    {
+                        decimal DiscountNumValue = (decimal.One - DiscountPercent / 100);
+                        decimal ItemItog = ((item.ItemTotalWithVat * DiscountNumValue) - (Discount / ItemCount));
+                        decimal SingleItog = ItemItog / item.ItemAmount;
+                        SingleItog = GetRound(SingleItog);
+                        Tax = GetTax(item);
+
+                        driverKKM.Item Item = new driverKKM.Item()
+                        {
+                            Name = item.ItemName,
+                            Quantity = item.ItemAmount,
                             Price = Convert.ToDouble(SingleItog),
                             TaxNumber = Tax.ToString()
                         };
                         Items.Add(Item);
-                        Itog = Itog + x1;
+                        Itog = Itog + ItemItog;
                     }
                     AddPayments();
                     try
@@ -638,28 +635,8 @@ namespace RenraVik
                 {                    
                     foreach (Interfases.ItemInterface item in Parts)
                     {
-                        decimal SingleItog1 = item.ItemTotalWithVat / item.ItemAmount;
-                        decimal x1 = item.ItemTotalWithVat;
-
-                        SingleItog1 = GetRound(SingleItog1);
-                        Tax = GetTax(item);
-
-                        driverKKM.Item Item = new driverKKM.Item()
-                        {
-                            Name = item.ItemName,
-                            Quantity = ((double)item.ItemAmount),
-                            Price = Convert.ToDouble(SingleItog1),
-                            TaxNumber = Tax.ToString()
-                        };
-
-                        Items.Add(Item);
-                        Itog = Itog + x1;
-                    }
-                    foreach (Interfases.ItemInterface item in Works)
-                    {
-                        decimal DiscountNumValue = (decimal.One - DiscountPercent / 100);
-                        decimal x1 = ((item.ItemTotalWithVat  * DiscountNumValue) - (Discount / ItemCount));
-                        decimal SingleItog = x1 / item.ItemAmount;
+                        decimal SingleItog = item.ItemTotalWithVat / item.ItemAmount;
+                        decimal ItemItog = item.ItemTotalWithVat;
 
                         SingleItog = GetRound(SingleItog);
                         Tax = GetTax(item);
@@ -667,13 +644,33 @@ namespace RenraVik
                         driverKKM.Item Item = new driverKKM.Item()
                         {
                             Name = item.ItemName,
-                            Quantity = ((double)item.ItemAmount),
+                            Quantity = item.ItemAmount,
                             Price = Convert.ToDouble(SingleItog),
                             TaxNumber = Tax.ToString()
                         };
 
                         Items.Add(Item);
-                        Itog = Itog + x1;
+                        Itog = Itog + ItemItog;
+                    }
+                    foreach (Interfases.ItemInterface item in Works)
+                    {
+                        decimal DiscountNumValue = (decimal.One - DiscountPercent / 100);
+                        decimal ItemItog = ((item.ItemTotalWithVat  * DiscountNumValue) - (Discount / ItemCount));
+                        decimal SingleItog = ItemItog / item.ItemAmount;
+
+                        SingleItog = GetRound(SingleItog);
+                        Tax = GetTax(item);
+
+                        driverKKM.Item Item = new driverKKM.Item()
+                        {
+                            Name = item.ItemName,
+                            Quantity = item.ItemAmount,
+                            Price = Convert.ToDouble(SingleItog),
+                            TaxNumber = Tax.ToString()
+                        };
+
+                        Items.Add(Item);
+                        Itog = Itog + ItemItog;
                     }
                     AddPayments();
 
@@ -707,27 +704,8 @@ namespace RenraVik
                 {
                     foreach (Interfases.ItemInterface item in Parts)
                     {
-                        decimal SingleItog1 = item.ItemTotalWithVat / item.ItemAmount;
-                        decimal x1 = item.ItemTotalWithVat;
-
-                        SingleItog1 = GetRound(SingleItog1);
-                        Tax = GetTax(item);
-
-                        driverKKM.Item Item = new driverKKM.Item()
-                        {
-                            Name = item.ItemName,
-                            Quantity = ((double)item.ItemAmount),
-                            Price = Convert.ToDouble(SingleItog1),
-                            TaxNumber = Tax.ToString()
-                        };
-
-                        Items.Add(Item);
-                        Itog = Itog + x1;
-                    }
-                    foreach (Interfases.ItemInterface item in Works)
-                    {
                         decimal SingleItog = item.ItemTotalWithVat / item.ItemAmount;
-                        decimal x1 = item.ItemTotalWithVat;
+                        decimal ItemItog = item.ItemTotalWithVat;
 
                         SingleItog = GetRound(SingleItog);
                         Tax = GetTax(item);
@@ -735,13 +713,32 @@ namespace RenraVik
                         driverKKM.Item Item = new driverKKM.Item()
                         {
                             Name = item.ItemName,
-                            Quantity = ((double)item.ItemAmount),
+                            Quantity = item.ItemAmount,
                             Price = Convert.ToDouble(SingleItog),
                             TaxNumber = Tax.ToString()
                         };
 
                         Items.Add(Item);
-                        Itog = Itog + x1;
+                        Itog = Itog + ItemItog;
+                    }
+                    foreach (Interfases.ItemInterface item in Works)
+                    {
+                        decimal SingleItog = item.ItemTotalWithVat / item.ItemAmount;
+                        decimal ItemItog = item.ItemTotalWithVat;
+
+                        SingleItog = GetRound(SingleItog);
+                        Tax = GetTax(item);
+
+                        driverKKM.Item Item = new driverKKM.Item()
+                        {
+                            Name = item.ItemName,
+                            Quantity = item.ItemAmount,
+                            Price = Convert.ToDouble(SingleItog),
+                            TaxNumber = Tax.ToString()
+                        };
+
+                        Items.Add(Item);
+                        Itog = Itog + ItemItog;
                     }
                     AddPayments();
                     try
@@ -775,50 +772,50 @@ namespace RenraVik
             MessageBox.Show(exception.Message, "Ошибка драйвера ККТ");
         }
     }
-    private void AddProductsFromCollection(ObservableCollection<ItemForPrint> ItemsForPrint, ref decimal Itog, decimal DiscountNumValue, ref int ItemCount, int Count, ref NumberTax Tax)
+    private void AddProductsFromCollection(ObservableCollection<ItemForPrint> ItemsForPrint, ref decimal Itog, decimal Discount, ref int ItemCount, int Count, ref NumberTax Tax)
     {
-        decimal SingleDsc = GetRound(DiscountNumValue / ItemCount);
+        decimal SingleDsc = GetRound(Discount / ItemCount);
         decimal DscMult = SingleDsc * ItemCount;
-        if (DscMult == DiscountNumValue)
+        if (DscMult == Discount)
         {
-            decimal SingleItog1 = 0, x1 = 0;
+            decimal SinglePartItog = 0, PartItog = 0;
             foreach (Interfases.ItemInterface item in Parts)
             {
-                x1 = item.ItemTotalWithVat - (SingleDsc * item.ItemAmount);
-                x1 = GetRound(x1);
-                SingleItog1 = x1 / item.ItemAmount;
-                SingleItog1 = GetRound(SingleItog1);
+                PartItog = item.ItemTotalWithVat - (SingleDsc * item.ItemAmount);
+                PartItog = GetRound(PartItog);
+                SinglePartItog = PartItog / item.ItemAmount;
+                SinglePartItog = GetRound(SinglePartItog);
                 Tax = GetTax(item);
 
                 driverKKM.Item Item = new driverKKM.Item()
                 {
                     Name = item.ItemName,
-                    Quantity = ((double)item.ItemAmount),
-                    Price = Convert.ToDouble(SingleItog1),
+                    Quantity = item.ItemAmount,
+                    Price = Convert.ToDouble(SinglePartItog),
                     TaxNumber = Tax.ToString()
                 };
 
                 Items.Add(Item);
-                Itog = Itog + x1;
+                Itog = Itog + PartItog;
             }
             foreach (Interfases.ItemInterface item in Works)
             {
-                decimal x2 = item.ItemTotalWithVat - ((DiscountNumValue / ItemCount) * item.ItemAmount);
-                x2 = GetRound(x2);
-                decimal SingleItog2 = x2 / item.ItemAmount;
-                SingleItog2 = GetRound(SingleItog2);
+                decimal WorkItog = item.ItemTotalWithVat - ((Discount / ItemCount) * item.ItemAmount);
+                WorkItog = GetRound(WorkItog);
+                decimal SingleWorkItog = WorkItog / item.ItemAmount;
+                SingleWorkItog = GetRound(SingleWorkItog);
                 Tax = GetTax(item);
 
                 driverKKM.Item Item = new driverKKM.Item()
                 {
                     Name = item.ItemName,
-                    Quantity = ((double)item.ItemAmount),
-                    Price = Convert.ToDouble(SingleItog2),
+                    Quantity = item.ItemAmount,
+                    Price = Convert.ToDouble(SingleWorkItog),
                     TaxNumber = Tax.ToString()
                 };
 
                 Items.Add(Item);
-                Itog = Itog + x2;
+                Itog = Itog + WorkItog;
             }
             AddPayments();
             try
@@ -851,7 +848,7 @@ namespace RenraVik
         {
             int LeftItemsForDsc = 0;
             decimal IncrementedDsc = 0;
-            decimal DopSum = GetRound(DiscountNumValue - (SingleDsc * ItemCount));
+            decimal DopSum = GetRound(Discount - (SingleDsc * ItemCount));
             if (Count == ItemCount)
             {
                 foreach (ItemForPrint item in ItemsForPrint.Where(i => i.TotalPrice < (SingleDsc * i.Quantity)))
@@ -861,7 +858,7 @@ namespace RenraVik
                     item.TotalPrice = 0;
                 }
                 ItemCount -= LeftItemsForDsc;
-                SingleDsc = GetRound((DiscountNumValue - IncrementedDsc) / ItemCount);
+                SingleDsc = GetRound((Discount - IncrementedDsc) / ItemCount);
                 foreach (ItemForPrint item in ItemsForPrint.Where(i => i.TotalPrice >= SingleDsc * i.Quantity))
                 {
                     item.TotalPrice -= SingleDsc * item.Quantity;
@@ -891,8 +888,8 @@ namespace RenraVik
                 }
 
                 ItemCount -= LeftItemsForDsc;
-                SingleDsc = GetRound((DiscountNumValue - IncrementedDsc) / ItemCount);
-                if ((SingleDsc * ItemCount) != (DiscountNumValue - IncrementedDsc))
+                SingleDsc = GetRound((Discount - IncrementedDsc) / ItemCount);
+                if ((SingleDsc * ItemCount) != (Discount - IncrementedDsc))
                 {
                     ItemForPrint FullItem = ItemsForPrint.Where(i => i.TotalPrice/i.Quantity > (DopSum + SingleDsc)).Where(i => i.Quantity > 1).First();
                     ItemForPrint NewItem = new ItemForPrint()
@@ -954,40 +951,40 @@ namespace RenraVik
 
     private void AddPayments()
     {
-        decimal Card = 0;
-        bool AddCard = false, AddCash = false;
         decimal Cash = 0;
+        bool AddCash = false, AddCard = false;
+        decimal Card = 0;
         foreach (Interfases.CashInterface paym in Payments)
         {
             if (paym.CashByMoney)
             {
-                Card = Card + paym.CashSum;
-                AddCard = true;
+                Cash = Cash + paym.CashSum;
+                AddCash = true;
             }
             else
             {
-                Cash = Cash + paym.CashSum;
-                AddCash = true;
+                Card = Card + paym.CashSum;
+                AddCard = true;
             }
         }
         if (Vendor == "atol")
         {
-            if (AddCard)
-            {
-                driverKKM.AtolPayment AtolPayment = new driverKKM.AtolPayment()
-                {
-                    TypeClose = 0,
-                    Summ = Convert.ToDouble(Card)
-                };
-                
-                AtolPayments.Add(AtolPayment);
-            }
             if (AddCash)
             {
                 driverKKM.AtolPayment AtolPayment = new driverKKM.AtolPayment()
                 {
-                    TypeClose = 1,
+                    TypeClose = 0,
                     Summ = Convert.ToDouble(Cash)
+                };
+                
+                AtolPayments.Add(AtolPayment);
+            }
+            if (AddCard)
+            {
+                driverKKM.AtolPayment AtolPayment = new driverKKM.AtolPayment()
+                {
+                    TypeClose = 1,
+                    Summ = Convert.ToDouble(Card)
                     
                 };
                 
@@ -996,20 +993,20 @@ namespace RenraVik
         }
         else if (Vendor == "shtrih")
         {
-            if (AddCard)
-            {
-                driverKKM.ShtrihPayment Payment = new driverKKM.ShtrihPayment()
-                {
-                    Summ1 = Convert.ToDouble(Card)
-                };
-                
-                ShtrihPayments.Add(Payment);
-            }
             if (AddCash)
             {
                 driverKKM.ShtrihPayment Payment = new driverKKM.ShtrihPayment()
                 {
-                    Summ2 = Convert.ToDouble(Cash)
+                    Summ1 = Convert.ToDouble(Cash)
+                };
+                
+                ShtrihPayments.Add(Payment);
+            }
+            if (AddCard)
+            {
+                driverKKM.ShtrihPayment Payment = new driverKKM.ShtrihPayment()
+                {
+                    Summ2 = Convert.ToDouble(Card)
                 };
                 
                 ShtrihPayments.Add(Payment);
@@ -1020,11 +1017,11 @@ namespace RenraVik
     private static NumberTax GetTax(Interfases.ItemInterface i)
     {
         NumberTax Tax;
-        if (i.ItemVat.type == 1) Tax = NumberTax.none;
-        else if (i.ItemVat.type == 2) Tax = NumberTax.vat0;
-        else if (i.ItemVat.type == 3) Tax = NumberTax.vat10;
-        else if (i.ItemVat.type == 5) Tax = NumberTax.vat18;
-        else if (i.ItemVat.type == 4) Tax = NumberTax.vat10;
+        if (i.ItemVat.type == Vat.VAT_NONE) Tax = NumberTax.none;
+        else if (i.ItemVat.type == Vat.VAT_0) Tax = NumberTax.vat0;
+        else if (i.ItemVat.type == Vat.VAT_10_ABOVE) Tax = NumberTax.vat10;
+        else if (i.ItemVat.type == Vat.VAT_18_ABOVE) Tax = NumberTax.vat18;
+        else if (i.ItemVat.type == Vat.VAT_10_INTERNAL) Tax = NumberTax.vat10;
         else Tax = NumberTax.vat18;
         return Tax;
     }
@@ -1055,7 +1052,7 @@ namespace RenraVik
 
     private void ElectronCheck_Click(object sender, RoutedEventArgs e)
         {
-            ((Xceed.Wpf.Toolkit.DropDownButton)PrintRecieptButton).IsOpen = false;
+            PrintRecieptButton.IsOpen = false;
             ObservableCollection<ItemForPrint> ItemsForPrint = new ObservableCollection<ItemForPrint>();
             Items.Clear(); //позиции и оплаты прошлого чека, если он не напечатан
             AtolPayments.Clear();
@@ -1147,39 +1144,39 @@ namespace RenraVik
                     foreach (Interfases.ItemInterface item in Parts)
                     {
                         decimal DiscountNumValue = IsDiscountPercentWork ? decimal.One : (decimal.One - DiscountPercent / 100);
-                        decimal x1 = ((item.ItemTotalWithVat * DiscountNumValue) - (Discount / ItemCount));
-                        decimal SingleItog1 = x1 / item.ItemAmount;
-                        SingleItog1 = GetRound(SingleItog1);
-                        Tax = GetTax(item);
-
-                        driverKKM.Item Item = new driverKKM.Item()
-                        {
-                            Name = item.ItemName,
-                            Quantity = ((double)item.ItemAmount),
-                            Price = Convert.ToDouble(SingleItog1),
-                            TaxNumber = Tax.ToString()
-                        };
-
-                        Items.Add(Item);
-                        Itog = Itog + x1;
-                    }
-                    foreach (Interfases.ItemInterface item in Works)
-                    {
-                        decimal DiscountNumValue = (decimal.One - DiscountPercent / 100);
-                        decimal x1 = ((item.ItemTotalWithVat * DiscountNumValue) - (Discount / ItemCount));
-                        decimal SingleItog = x1 / item.ItemAmount;
+                        decimal ItemItog = ((item.ItemTotalWithVat * DiscountNumValue) - (Discount / ItemCount));
+                        decimal SingleItog = ItemItog / item.ItemAmount;
                         SingleItog = GetRound(SingleItog);
                         Tax = GetTax(item);
 
                         driverKKM.Item Item = new driverKKM.Item()
                         {
                             Name = item.ItemName,
-                            Quantity = ((double)item.ItemAmount),
+                            Quantity = item.ItemAmount,
+                            Price = Convert.ToDouble(SingleItog),
+                            TaxNumber = Tax.ToString()
+                        };
+
+                        Items.Add(Item);
+                        Itog = Itog + ItemItog;
+                    }
+                    foreach (Interfases.ItemInterface item in Works)
+                    {
+                        decimal DiscountNumValue = (decimal.One - DiscountPercent / 100);
+                        decimal ItemItog = ((item.ItemTotalWithVat * DiscountNumValue) - (Discount / ItemCount));
+                        decimal SingleItog = ItemItog / item.ItemAmount;
+                        SingleItog = GetRound(SingleItog);
+                        Tax = GetTax(item);
+
+                        driverKKM.Item Item = new driverKKM.Item()
+                        {
+                            Name = item.ItemName,
+                            Quantity = item.ItemAmount,
                             Price = Convert.ToDouble(SingleItog),
                             TaxNumber = Tax.ToString()
                         };
                         Items.Add(Item);
-                        Itog = Itog + x1;
+                        Itog = Itog + ItemItog;
                     }
                     AddPayments();
                     try
@@ -1209,27 +1206,8 @@ namespace RenraVik
                 {
                     foreach (Interfases.ItemInterface item in Parts)
                     {
-                        decimal SingleItog1 = item.ItemTotalWithVat / item.ItemAmount;
-                        decimal x1 = item.ItemTotalWithVat;
-
-                        SingleItog1 = GetRound(SingleItog1);
-                        Tax = GetTax(item);
-
-                        driverKKM.Item Item = new driverKKM.Item()
-                        {
-                            Name = item.ItemName,
-                            Quantity = ((double)item.ItemAmount),
-                            Price = Convert.ToDouble(SingleItog1),
-                            TaxNumber = Tax.ToString()
-                        };
-
-                        Items.Add(Item);
-                        Itog = Itog + x1;
-                    }
-                    foreach (Interfases.ItemInterface item in Works)
-                    {
                         decimal SingleItog = item.ItemTotalWithVat / item.ItemAmount;
-                        decimal x1 = item.ItemTotalWithVat;
+                        decimal ItemItog = item.ItemTotalWithVat;
 
                         SingleItog = GetRound(SingleItog);
                         Tax = GetTax(item);
@@ -1237,13 +1215,32 @@ namespace RenraVik
                         driverKKM.Item Item = new driverKKM.Item()
                         {
                             Name = item.ItemName,
-                            Quantity = ((double)item.ItemAmount),
+                            Quantity = item.ItemAmount,
                             Price = Convert.ToDouble(SingleItog),
                             TaxNumber = Tax.ToString()
                         };
 
                         Items.Add(Item);
-                        Itog = Itog + x1;
+                        Itog = Itog + ItemItog;
+                    }
+                    foreach (Interfases.ItemInterface item in Works)
+                    {
+                        decimal SingleItog = item.ItemTotalWithVat / item.ItemAmount;
+                        decimal ItemItog = item.ItemTotalWithVat;
+
+                        SingleItog = GetRound(SingleItog);
+                        Tax = GetTax(item);
+
+                        driverKKM.Item Item = new driverKKM.Item()
+                        {
+                            Name = item.ItemName,
+                            Quantity = item.ItemAmount,
+                            Price = Convert.ToDouble(SingleItog),
+                            TaxNumber = Tax.ToString()
+                        };
+
+                        Items.Add(Item);
+                        Itog = Itog + ItemItog;
                     }
                     AddPayments();
                     try
@@ -1289,8 +1286,8 @@ namespace RenraVik
              bool? dialogResult = Upwindow.ShowDialog();
              if (dialogResult == true)
              {
-                string str = AppDomain.CurrentDomain.BaseDirectory + "Updater.exe";
-                Process.Start(new ProcessStartInfo(str) { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory });
+                string UpdaterPath = AppDomain.CurrentDomain.BaseDirectory + "Updater.exe";
+                Process.Start(new ProcessStartInfo(UpdaterPath) { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory });
              }
         } 
 
