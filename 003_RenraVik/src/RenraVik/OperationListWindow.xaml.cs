@@ -24,7 +24,7 @@ namespace RenraVik
     /// </summary>
     public partial class OperationListWindow : Window
     {
-    #region ATOL
+    #region ККТ
         private KKMAtol KKMA;
         private KKMShtrih KKM;
     #endregion
